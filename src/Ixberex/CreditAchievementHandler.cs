@@ -1,0 +1,10 @@
+using System;
+
+namespace Ixberex
+{
+    [Obsolete("Use CreditTaskHandler instead.")]
+	public class CreditAchievementHandler
+	{
+		
+	}
+}
