@@ -44,7 +44,7 @@ namespace Ixberex
                 return;
             }
 
-            TSingleton<EventSystem>.S.Send(CreditTaskType.CheckPlayTime);
+            TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditTaskTrigger);
         }
     }
 }

@@ -299,9 +299,10 @@ namespace SydaTia.Game
             {
                 m_CuurrentView.HideAd();
             }
-            // Iphone, IphoneSuper and CoinBag pieces use the double-typed holder and its ad
+            // Iphone, IphoneSuper, CoinBag and Tv pieces use the double-typed holder and its ad
             // callback. Other types use the BigInteger holder.
-            if (m_Type == PropertyType.IphonePiece || m_Type == PropertyType.IphoneSuperPiece || m_Type == PropertyType.CoinBagPiece)
+            if (m_Type == PropertyType.IphonePiece || m_Type == PropertyType.IphoneSuperPiece || m_Type == PropertyType.CoinBagPiece
+                || m_Type == PropertyType.TvPiece || m_Type == PropertyType.TvSuperPiece)
             {
                 // The holder is handed to the manager before the ad starts. The manager's method
                 // is then passed as the ad-finish callback.
