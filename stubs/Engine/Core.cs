@@ -22,11 +22,6 @@ namespace UnityEngine
             if (obj is GameObject go) go.DestroyTree();
             else if (obj is Component c && !(c is Transform)) c.gameObject.RemoveComponent(c);
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 
     public sealed class GameObject : Object

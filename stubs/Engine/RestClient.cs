@@ -27,12 +27,9 @@ namespace Proyecto26
     public class RequestException : Exception
     {
         public bool IsNetworkError { get; }
-        public long StatusCode { get; }
-
-        public RequestException(string message, bool isNetworkError, long statusCode) : base(message)
+        public RequestException(string message, bool isNetworkError) : base(message)
         {
             IsNetworkError = isNetworkError;
-            StatusCode = statusCode;
         }
     }
 
@@ -110,15 +107,15 @@ namespace Proyecto26
                     if (response.IsSuccessStatusCode)
                         Engine.Post(() => promise.Settle(new ResponseHelper { StatusCode = code, Text = text }, null));
                     else
-                        Engine.Post(() => promise.Settle(null, new RequestException("HTTP/1.1 " + code + " " + response.ReasonPhrase, false, code)));
+                        Engine.Post(() => promise.Settle(null, new RequestException("HTTP/1.1 " + code + " " + response.ReasonPhrase, false)));
                 }
                 catch (OperationCanceledException)
                 {
-                    Engine.Post(() => promise.Settle(null, new RequestException("Request timeout", true, 0)));
+                    Engine.Post(() => promise.Settle(null, new RequestException("Request timeout", true)));
                 }
                 catch (Exception e)
                 {
-                    Engine.Post(() => promise.Settle(null, new RequestException(e.Message, true, 0)));
+                    Engine.Post(() => promise.Settle(null, new RequestException(e.Message, true)));
                 }
             });
             return promise;

@@ -20,6 +20,7 @@ namespace TaurusXAdSdk.Api
         }
 
         public bool IsShowing { get; private set; }
+        /// <summary>Raised by a player's tap on the ad; with no ad service here, nothing taps it.</summary>
         public event Action OnAdClicked;
 
         public void Show(int x, int y, AdPosition position)
@@ -31,12 +32,6 @@ namespace TaurusXAdSdk.Api
         public void Hide()
         {
             IsShowing = false;
-        }
-
-        /// <summary>What a player's tap on the showing ad would do.</summary>
-        public void Click()
-        {
-            if (IsShowing) OnAdClicked?.Invoke();
         }
     }
 
