@@ -1,21 +1,23 @@
 using System;
+using System.Linq;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Play;
 
 namespace Tests
 {
     [Collection("game")]
     public class ScreenTests
     {
-        private static UIMgr UI { get { return TMonoSingleton<UIMgr>.S; } }
+        private static UIMgr UI => TMonoSingleton<UIMgr>.S;
 
         private static DragnDropContainer Grid(out GamingPanel panel)
         {
-            panel = (GamingPanel)Play.Panel(UIID.GamingPanel);
-            return Play.Child<DragnDropContainer>(panel, "m_Container");
+            panel = (GamingPanel)Panel(UIID.GamingPanel);
+            return Child<DragnDropContainer>(panel, "m_Container");
         }
 
         private static DragnDropItem Chicken(int level)
@@ -31,46 +33,47 @@ namespace Tests
             var grid = Grid(out var panel);
             try
             {
-                Assert.Equal("当前等级: <color=#bf0a0aFF>Lv.1 </color> 小黄鸡", Play.Text(panel, "m_Txtlvl"));
+                Assert.Equal("当前等级: <color=#bf0a0aFF>Lv.1 </color> 小黄鸡", ShownText(panel, "m_Txtlvl"));
                 Assert.Null(panel.FindGrid("1"));
                 Assert.Null(panel.FindGrid("0"));
                 DataClassHandler<GameData>.data.gas = "0";
                 DataClassHandler<GameData>.data.AddGas(1500);
-                Assert.Equal("1.5K  0/秒", Play.Text(panel, "m_TxtCoins"));
+                Assert.Equal("1.5K  0/秒", ShownText(panel, "m_TxtCoins"));
                 grid.dictAllSlots[2].item = Chicken(3);
                 grid.dictAllSlots[5].item = Chicken(10);
-                TSingleton<MergeMgr>.S.RegisterDragnDrop(grid, Play.Child<DragnDropItem>(panel, "m_ItemBase"));
-                Assert.Equal("1.5K  19.69K/秒", Play.Text(panel, "m_TxtCoins"));
+                TSingleton<MergeMgr>.S.RegisterDragnDrop(grid, Child<DragnDropItem>(panel, "m_ItemBase"));
+                Assert.Equal("1.5K  19.69K/秒", ShownText(panel, "m_TxtCoins"));
                 Assert.Same(grid.dictAllSlots[2].transform, panel.FindGrid("1"));
                 Assert.Same(grid.dictAllSlots[5].transform, panel.FindGrid("0"));
 
-                Play.Click(panel, "m_BtnRecycle");
-                Assert.True(Play.Logged("[Audio] sfx_button_click"));
-                Assert.Equal("不需要的小鸡可拖拽到回收站兑换鸡蛋", Play.Panel(EngineUI.FloatMessagePanel).openArgs[0]);
+                Click(panel, "m_BtnRecycle");
+                Assert.True(Logged("[Audio] sfx_button_click"));
+                Assert.Equal("不需要的小鸡可拖拽到回收站兑换鸡蛋", Panel(EngineUI.FloatMessagePanel).openArgs[0]);
             }
             finally
             {
-                grid.dictAllSlots[2].item = grid.dictAllSlots[5].item = null;
+                grid.dictAllSlots[2].item = null;
+                grid.dictAllSlots[5].item = null;
             }
         }
 
         [Fact]
         public void TutorialRewardShowsTheAmountAndReportsItsClose()
         {
-            Play.CloseAll();
-            var done = Play.Record(EventID.OnGuidePropertyComplete);
+            CloseAll();
+            var done = Record(EventID.OnGuidePropertyComplete);
             UI.OpenPanel(UIID.GuidePropertyPanel, "icon_gift", "1500");
-            var panel = Play.Panel(UIID.GuidePropertyPanel);
+            var panel = Panel(UIID.GuidePropertyPanel);
             UI.OpenPanel(UIID.GuidePropertyPanel, "other");
-            Assert.Equal("icon_gift", Play.Child<Image>(panel, "m_ImgIcon").sprite.name);
-            Assert.Equal("获得1.5K金币!", Play.Text(panel, "m_TxtMainValue"));
-            Assert.NotNull(Play.Panel(EngineUI.MaskPanel));
+            Assert.Equal("icon_gift", Child<Image>(panel, "m_ImgIcon").sprite.name);
+            Assert.Equal("获得1.5K金币!", ShownText(panel, "m_TxtMainValue"));
+            Assert.NotNull(Panel(EngineUI.MaskPanel));
 
-            Play.Click(panel, "m_BtnClose");
-            Assert.NotNull(Play.Panel(UIID.GuidePropertyPanel));
+            Click(panel, "m_BtnClose");
+            Assert.NotNull(Panel(UIID.GuidePropertyPanel));
             Engine.Step(0.3f);
-            Assert.Null(Play.Panel(UIID.GuidePropertyPanel));
-            Assert.Null(Play.Panel(EngineUI.MaskPanel));
+            Assert.Null(Panel(UIID.GuidePropertyPanel));
+            Assert.Null(Panel(EngineUI.MaskPanel));
             Assert.Single(done);
         }
 
@@ -85,9 +88,9 @@ namespace Tests
                 grid.dictAllSlots[0].transform.position = new Vector3(100, 200, 0);
                 grid.dictAllSlots[11].transform.position = new Vector3(300, 400, 0);
                 UI.OpenPanel(UIID.GuideWordsPanel, 1, "guide_1", new GridNodeFinder("1"), "10|20|0", new GridNodeFinder("1"), new GridNodeFinder("0"));
-                var panel = Play.Panel(UIID.GuideWordsPanel);
-                var text = Play.Child<Text>(panel, "m_TxtGuide");
-                var hand = Play.Child<Image>(panel, "m_ImgGuideHand");
+                var panel = Panel(UIID.GuideWordsPanel);
+                var text = Child<Text>(panel, "m_TxtGuide");
+                var hand = Child<Image>(panel, "m_ImgGuideHand");
                 Assert.Equal("拖动两只相同的小鸡进行合成", text.text);
                 Assert.Equal("(110.0, 220.0, 0.0)", text.transform.position.ToString());
                 Assert.Equal("(100.0, 200.0, 0.0)", hand.transform.position.ToString());
@@ -103,22 +106,24 @@ namespace Tests
             }
             finally
             {
-                grid.dictAllSlots[0].item = grid.dictAllSlots[11].item = null;
+                grid.dictAllSlots[0].item = null;
+                grid.dictAllSlots[11].item = null;
                 UI.ClosePanel(UIID.GuideWordsPanel);
             }
         }
 
         [Fact]
-        public void StoreTurnsTabsOnAndCloses()
+        public void StoreTurnsOneTabOnAndCloses()
         {
             for (int i = 0; i < 2; i++)
             {
                 UI.OpenPanel(UIID.ShopPanel);
-                var panel = (IAPPanel)Play.Panel(UIID.ShopPanel);
+                var panel = (IAPPanel)Panel(UIID.ShopPanel);
+                panel.ChangeToggle(1);
                 panel.ChangeToggle(2);
-                Assert.True(Play.Child<Toggle>(panel, "m_Toggles2").isOn);
-                Play.Click(panel, "m_BtnCloseUI");
-                Assert.Null(Play.Panel(UIID.ShopPanel));
+                Assert.Equal("001", string.Concat(Enumerable.Range(0, 3).Select(index => Child<Toggle>(panel, "m_Toggles" + index).isOn ? 1 : 0)));
+                Click(panel, "m_BtnCloseUI");
+                Assert.Null(Panel(UIID.ShopPanel));
             }
         }
 
@@ -127,14 +132,14 @@ namespace Tests
         {
             int calls = 0;
             UI.OpenPanel(UIID.SplashPanel, (Action)(() => calls++));
-            var panel = Play.Panel(UIID.SplashPanel);
-            Play.Click(panel, "m_BtnClose");
+            var panel = Panel(UIID.SplashPanel);
+            Click(panel, "m_BtnClose");
             Engine.Step(3.5f);
             Assert.Equal(1, calls);
             UI.OpenPanel(UIID.SplashPanel, (Action)(() => calls++));
             Engine.Step(3.5f);
-            Assert.Null(Play.Panel(UIID.SplashPanel));
-            Play.Click(panel, "m_BtnClose");
+            Assert.Null(Panel(UIID.SplashPanel));
+            Click(panel, "m_BtnClose");
             Assert.Equal(2, calls);
         }
     }

@@ -49,8 +49,11 @@ namespace Ixberex
         /// <summary>Unregistered when the panel closes; a handler already registered for the key is not added twice.</summary>
         public void RegisterEvent<T>(T key, OnEvent f)
         {
-            var e = new KeyValuePair<int, OnEvent>(System.Convert.ToInt32(key), f);
-            if (m_Events.Contains(e)) return;
+            KeyValuePair<int, OnEvent> e = new KeyValuePair<int, OnEvent>(System.Convert.ToInt32(key), f);
+            if (m_Events.Contains(e))
+            {
+                return;
+            }
             m_Events.Add(e);
             TSingleton<EventSystem>.S.Register(e.Key, f);
         }
@@ -70,31 +73,6 @@ namespace Ixberex
         {
             TMonoSingleton<UIMgr>.S.OpenPanel(id);
             m_DependPanels.Add(System.Convert.ToInt32(id));
-        }
-    }
-
-    public class AbstractAnimPanel : AbstractPanel
-    {
-        public void HideSelfWithAnim()
-        {
-            transform.DOKill();
-            transform.DOScale(Vector3.zero, 0.2f).OnComplete(OnPanelHideComplete);
-        }
-
-        protected virtual void OnPanelHideComplete()
-        {
-        }
-    }
-
-    public class AbstractModule : MonoBehaviour
-    {
-        private void Awake()
-        {
-            OnComAwake();
-        }
-
-        protected virtual void OnComAwake()
-        {
         }
     }
 }

@@ -1,7 +1,4 @@
 using System;
-using SydaTia.Game;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace Ixberex
 {
@@ -25,32 +22,16 @@ namespace Ixberex
             TSingleton<CreditServerMgr>.S.InitUserInfo(null);
         }
 
+        /// <summary>
+        /// The coin-damping level is worked out again from the user's points first: the level sent at
+        /// init came before CreditTaskMgr listened, and the mission info waits for it.
+        /// </summary>
         private void OnCreditUserInfoFetched(int key, params object[] args)
         {
+            TSingleton<CreditRemoteConfMgr>.S.coinDampingHandler.GetCoinDampingLvl();
             TSingleton<CreditServerMgr>.S.GetMissionInfo();
             TSingleton<CreditServerMgr>.S.GetWithdrawInfos();
             TSingleton<CreditServerMgr>.S.QueryGlobalMissionCompletion();
-        }
-    }
-
-    public class CreditDrawMgr : TSingleton<CreditDrawMgr>
-    {
-        public int GetRandomDrawId()
-        {
-            return TDCreditDrawItemTable.dataList[RandomHelper.Range(0, TDCreditDrawItemTable.count)].id;
-        }
-    }
-
-    public class CreditActPrizeItemBase : MonoBehaviour
-    {
-        [SerializeField] private Image m_ImgIcon;
-        [SerializeField] private Text m_TxtName;
-
-        public void InitItem(int id)
-        {
-            var conf = TDCreditPrizeTable.GetData(id);
-            m_ImgIcon.sprite = Resources.Load<Sprite>(conf.icon);
-            m_TxtName.text = conf.name;
         }
     }
 }

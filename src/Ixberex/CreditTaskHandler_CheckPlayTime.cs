@@ -45,6 +45,7 @@ namespace Ixberex
             }
 
             TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditTaskTrigger);
+            TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditTaskChecked, m_Recorder);
         }
     }
 }

@@ -3,31 +3,28 @@ using UnityEngine;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Saved data: its public fields are written to PlayerPrefs as JSON whenever it marks itself dirty.
-    /// </summary>
-    public class DataClass
-    {
-        public void SetDataDirty()
-        {
-            PlayerPrefs.SetString(GetType().Name, JsonMapper.ToJson(this));
-        }
-    }
-
+    /// <summary>The saved data of type T, read from PlayerPrefs on first use, or new.</summary>
     public static class DataClassHandler<T> where T : DataClass, new()
     {
-        private static T s_Data;
+        private static T m_Data;
 
         public static T data
         {
             get
             {
-                if (s_Data == null)
+                if (m_Data == null)
                 {
                     string json = PlayerPrefs.GetString(typeof(T).Name);
-                    s_Data = string.IsNullOrEmpty(json) ? new T() : JsonMapper.ToObject<T>(json);
+                    if (string.IsNullOrEmpty(json))
+                    {
+                        m_Data = new T();
+                    }
+                    else
+                    {
+                        m_Data = JsonMapper.ToObject<T>(json);
+                    }
                 }
-                return s_Data;
+                return m_Data;
             }
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -39,7 +38,11 @@ namespace Ixberex
         /// <summary>The next column position on the current row, or -1 at its end; the next call then starts the next row.</summary>
         public int MoreFieldOnRow()
         {
-            if (++m_Col < m_Header.Length) return m_Col;
+            m_Col++;
+            if (m_Col < m_Header.Length)
+            {
+                return m_Col;
+            }
             m_Col = -1;
             m_Row++;
             return -1;
@@ -61,18 +64,6 @@ namespace Ixberex
         {
             string s = ReadString();
             return s.Length == 0 ? 0f : float.Parse(s, CultureInfo.InvariantCulture);
-        }
-    }
-
-    public class TDTableMetaData
-    {
-        public readonly Action<byte[]> onParse;
-        public readonly string tableName;
-
-        public TDTableMetaData(Action<byte[]> parse, string name)
-        {
-            onParse = parse;
-            tableName = name;
         }
     }
 }

@@ -15,20 +15,29 @@ namespace Ixberex
         public void Register<T>(T key, OnEvent f)
         {
             int k = Convert.ToInt32(key);
-            m_Events.TryGetValue(k, out var e);
+            OnEvent e;
+            m_Events.TryGetValue(k, out e);
             m_Events[k] = e + f;
         }
 
         public void UnRegister<T>(T key, OnEvent f)
         {
             int k = Convert.ToInt32(key);
-            if (m_Events.TryGetValue(k, out var e)) m_Events[k] = e - f;
+            OnEvent e;
+            if (m_Events.TryGetValue(k, out e))
+            {
+                m_Events[k] = e - f;
+            }
         }
 
         public void Send<T>(T key, params object[] args)
         {
             int k = Convert.ToInt32(key);
-            if (m_Events.TryGetValue(k, out var e) && e != null) e(k, args);
+            OnEvent e;
+            if (m_Events.TryGetValue(k, out e) && e != null)
+            {
+                e(k, args);
+            }
         }
     }
 }

@@ -6,13 +6,6 @@ using UnityEngine;
 
 namespace Ixberex
 {
-    public static class Log
-    {
-        public static void i(string msg) { Debug.Log(msg); }
-        public static void w(string msg) { Debug.LogWarning(msg); }
-        public static void e(string msg) { Debug.LogError(msg); }
-    }
-
     public static class Helper
     {
         public static List<string> String2ListString(string str, string sep)
@@ -37,66 +30,8 @@ namespace Ixberex
 
         public static Vector3 String2Vector3(string str, char sep)
         {
-            var v = String2ListFloat(str, sep.ToString());
-            return new Vector3(v[0], v[1], v[2]);
+            List<float> values = String2ListFloat(str, sep.ToString());
+            return new Vector3(values[0], values[1], values[2]);
         }
-    }
-
-    public static class RandomHelper
-    {
-        public static int Range(int min, int max) { return UnityEngine.Random.Range(min, max); }
-        public static float Range(float min, float max) { return UnityEngine.Random.Range(min, max); }
-    }
-
-    public static class DeviceID
-    {
-        /// <summary>Made once and kept in PlayerPrefs, so it stays the same across runs.</summary>
-        public static string Get()
-        {
-            string id = PlayerPrefs.GetString("device_id");
-            if (string.IsNullOrEmpty(id))
-            {
-                id = Guid.NewGuid().ToString("N");
-                PlayerPrefs.SetString("device_id", id);
-            }
-            return id;
-        }
-    }
-
-    public static class Extensions
-    {
-        public static T GetStringEnum<T>(this string str)
-        {
-            return (T)Enum.Parse(typeof(T), str);
-        }
-
-        public static void ResetTrans(this Transform trans, float scale = 1, bool resetPos = true)
-        {
-            trans.localScale = Vector3.one * scale;
-            if (resetPos) trans.localPosition = Vector3.zero;
-        }
-
-        public static RectTransform rectTransform(this Component com)
-        {
-            return com.transform as RectTransform;
-        }
-    }
-
-    public struct EInt
-    {
-        private int m_Value;
-
-        public static implicit operator EInt(int v) { return new EInt { m_Value = v }; }
-        public static implicit operator int(EInt v) { return v.m_Value; }
-        public override string ToString() { return m_Value.ToString(); }
-    }
-
-    public struct EFloat
-    {
-        private float m_Value;
-
-        public static implicit operator EFloat(float v) { return new EFloat { m_Value = v }; }
-        public static implicit operator float(EFloat v) { return v.m_Value; }
-        public override string ToString() { return m_Value.ToString(CultureInfo.InvariantCulture); }
     }
 }

@@ -11,8 +11,11 @@ namespace Ixberex
     {
         private class Item
         {
-            public int id, repeat, count;
-            public float interval, next;
+            public int id;
+            public int repeat;
+            public int count;
+            public float interval;
+            public float next;
             public Action<int> f;
         }
 
@@ -21,7 +24,8 @@ namespace Ixberex
 
         public int Post2Really(Action<int> f, float interval, int repeat)
         {
-            var item = new Item { id = ++m_LastId, f = f, interval = interval, repeat = repeat, next = Time.realtimeSinceStartup + interval };
+            m_LastId++;
+            Item item = new Item { id = m_LastId, f = f, interval = interval, repeat = repeat, next = Time.realtimeSinceStartup + interval };
             m_Items.Add(item);
             return item.id;
         }
@@ -39,7 +43,10 @@ namespace Ixberex
                 {
                     item.count++;
                     item.next += item.interval;
-                    if (item.repeat > 0 && item.count >= item.repeat) m_Items.Remove(item);
+                    if (item.repeat > 0 && item.count >= item.repeat)
+                    {
+                        m_Items.Remove(item);
+                    }
                     item.f(item.count);
                 }
             }

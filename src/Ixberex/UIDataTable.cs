@@ -3,42 +3,29 @@ using System.Collections.Generic;
 
 namespace Ixberex
 {
-    public class PanelData
-    {
-        public static string PREFIX_PATH = "{0}";
-
-        public int uiID;
-        public string bundleName;
-        public string prefabPath;
-        public bool singleton;
-        public int layer;
-        public bool abMode;
-    }
-
-    public class PageData
-    {
-        public static string PREFIX_PATH = "{0}";
-    }
-
     public static class UIDataTable
     {
-        private static readonly Dictionary<int, PanelData> s_Panels = new Dictionary<int, PanelData>();
-        private static bool s_ABMode;
+        private static readonly Dictionary<int, PanelData> m_Panels = new Dictionary<int, PanelData>();
 
+        /// <summary>Asset bundles are not shipped: in either mode the views load through Resources.</summary>
         public static void SetABMode(bool abMode)
         {
-            s_ABMode = abMode;
         }
 
+        /// <summary>The bundle and the layer are not used: views load through Resources and are not layered.</summary>
         public static void AddPanelData<T>(T id, string bundle, string path, bool singleton, int layer)
         {
-            int uiID = Convert.ToInt32(id);
-            s_Panels[uiID] = new PanelData { uiID = uiID, bundleName = bundle, prefabPath = path, singleton = singleton, layer = layer, abMode = s_ABMode };
+            m_Panels[Convert.ToInt32(id)] = new PanelData { prefabPath = path, singleton = singleton };
         }
 
         public static PanelData Get(int uiID)
         {
-            return s_Panels.TryGetValue(uiID, out var data) ? data : null;
+            PanelData data;
+            if (m_Panels.TryGetValue(uiID, out data))
+            {
+                return data;
+            }
+            return null;
         }
     }
 }

@@ -14,6 +14,9 @@ namespace Ixberex
         private readonly Dictionary<int, AbstractPanel> m_Singletons = new Dictionary<int, AbstractPanel>();
         private readonly List<AbstractPanel> m_Opened = new List<AbstractPanel>();
 
+        /// <summary>Resources.Load takes a path under the Resources folder, so a prefix path's leading folder is left out.</summary>
+        private const string RESOURCES_FOLDER = "Resources/";
+
         public List<AbstractPanel> openPanels { get { return m_Opened; } }
 
         public void OpenPanel<T>(T id, params object[] args)
@@ -24,26 +27,36 @@ namespace Ixberex
         public void OpenTopPanel<T>(T id, Action<AbstractPanel> onOpen, params object[] args)
         {
             int uiID = Convert.ToInt32(id);
-            var data = UIDataTable.Get(uiID);
+            PanelData data = UIDataTable.Get(uiID);
             if (data == null)
             {
                 Log.e("Panel not registered: " + id);
                 return;
             }
 
-            if (!data.singleton || !m_Singletons.TryGetValue(uiID, out var panel))
+            AbstractPanel panel;
+            if (!data.singleton || !m_Singletons.TryGetValue(uiID, out panel))
             {
-                if (!m_Views.TryGetValue(uiID, out var view))
+                GameObject view;
+                if (!m_Views.TryGetValue(uiID, out view))
                 {
                     string path = string.Format(PanelData.PREFIX_PATH, data.prefabPath);
-                    m_Views[uiID] = view = Resources.Load<GameObject>(path.StartsWith("Resources/") ? path.Substring(10) : path);
+                    if (path.StartsWith(RESOURCES_FOLDER))
+                    {
+                        path = path.Substring(RESOURCES_FOLDER.Length);
+                    }
+                    view = Resources.Load<GameObject>(path);
+                    m_Views[uiID] = view;
                 }
-                var obj = Instantiate(view);
+                GameObject obj = Instantiate(view);
                 obj.transform.parent = transform;
                 obj.SetActive(true);
                 panel = obj.GetComponent<AbstractPanel>();
                 panel.uiID = uiID;
-                if (data.singleton) m_Singletons[uiID] = panel;
+                if (data.singleton)
+                {
+                    m_Singletons[uiID] = panel;
+                }
                 panel.Init();
             }
 
@@ -51,12 +64,18 @@ namespace Ixberex
             m_Opened.Add(panel);
             panel.gameObject.SetActive(true);
             panel.Open(args);
-            onOpen?.Invoke(panel);
+            if (onOpen != null)
+            {
+                onOpen(panel);
+            }
         }
 
         public T FindTopPanel<T>()
         {
-            if (m_Opened.Count == 0) return default(T);
+            if (m_Opened.Count == 0)
+            {
+                return default(T);
+            }
             int id = m_Opened[m_Opened.Count - 1].uiID;
             return (T)(typeof(T).IsEnum ? Enum.ToObject(typeof(T), id) : Convert.ChangeType(id, typeof(T)));
         }
@@ -64,15 +83,24 @@ namespace Ixberex
         public void ClosePanel<T>(T id)
         {
             var panel = m_Opened.Find(p => p.uiID == Convert.ToInt32(id));
-            if (panel != null) ClosePanel(panel);
+            if (panel != null)
+            {
+                ClosePanel(panel);
+            }
         }
 
         public void ClosePanel(AbstractPanel panel)
         {
-            if (!m_Opened.Remove(panel)) return;
+            if (!m_Opened.Remove(panel))
+            {
+                return;
+            }
             panel.Close();
             panel.gameObject.SetActive(false);
-            if (!UIDataTable.Get(panel.uiID).singleton) Destroy(panel.gameObject);
+            if (!UIDataTable.Get(panel.uiID).singleton)
+            {
+                Destroy(panel.gameObject);
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the game's credit server and remote-config service (not a rebuild): in-memory, loopback only.
+// Stand-in for the game's credit server and remote-config service (not a rebuild): loopback only; keeps its
+// users and records in a data file when it is given one, else in memory.
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Encodings.Web;
@@ -22,26 +23,28 @@ namespace CreditServerStub
 
     public class CreditServer
     {
-        // Only the public fields are sent to the client.
-        private class User { public string id; public int current_coin; internal string inviter; internal List<string> invitees = new(); internal Dictionary<string, int> withdrawn = new(); }
-        private class Rec { public string id; public string mission_id; public int bonus; internal User user; internal DateTime date; internal bool doubled; }
+        // Everything is saved; only id and current_coin of a user, and id, mission_id and bonus of a record, are sent to the client.
+        private class User { public string id; public int current_coin; public string inviter; public List<string> invitees = new(); public Dictionary<string, int> withdrawn = new(); }
+        private class Rec { public string id; public string mission_id; public int bonus; public string user_id; public DateTime date; public bool doubled; }
+        private class Store { public Dictionary<string, User> users = new(); public Dictionary<string, string> guests = new(); public HashSet<string> usedCodes = new(); public List<Rec> recs = new(); }
 
         private static readonly JsonSerializerOptions s_Opt = new() { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         private readonly object m_Lock = new();
-        private readonly Dictionary<string, User> m_Users = new();
-        private readonly Dictionary<string, User> m_Guests = new();
-        private readonly HashSet<string> m_UsedCodes = new();
-        private readonly List<Rec> m_Recs = new();
+        private readonly Store m_Store = new();
+        private readonly string m_DataPath;
         private HttpListener m_Listener;
 
-        public CreditServer(string settingsPath)
+        /// <summary>With a data path, the users and records are read from that file and saved to it after each request.</summary>
+        public CreditServer(string settingsPath, string dataPath = null)
         {
             Settings = JsonSerializer.Deserialize<Settings>(File.ReadAllText(settingsPath), s_Opt);
+            m_DataPath = dataPath;
+            if (dataPath != null && File.Exists(dataPath))
+                m_Store = JsonSerializer.Deserialize<Store>(File.ReadAllText(dataPath), s_Opt);
         }
 
         public Settings Settings { get; }
         public string Url { get; private set; }
-        public int UserCount { get { lock (m_Lock) return m_Users.Count; } }
 
         public void Start(int port = 0)
         {
@@ -72,6 +75,8 @@ namespace CreditServerStub
                 {
                     try { (status, body) = Handle(ctx.Request); }
                     catch (Exception e) { (status, body) = (500, R(9999, e.Message)); }
+                    if (m_DataPath != null)
+                        File.WriteAllText(m_DataPath, JsonSerializer.Serialize(m_Store, s_Opt));
                 }
                 Console.WriteLine($"{ctx.Request.HttpMethod} {ctx.Request.Url.PathAndQuery} -> {status}");
                 try
@@ -91,14 +96,17 @@ namespace CreditServerStub
         private static object R(int code, string msg, object data = null) => new { code, msg, data };
         private static object Ok(object data) => R(0, "ok", data);
 
+        private static object Info(User u) => new { u.id, u.current_coin };
+        private static object Info(Rec r) => new { r.id, r.mission_id, r.bonus };
+
         private User NewUser()
         {
-            var u = new User { id = "u" + (m_Users.Count + 1) };
-            m_Users[u.id] = u;
+            var u = new User { id = "u" + (m_Store.users.Count + 1) };
+            m_Store.users[u.id] = u;
             return u;
         }
 
-        private bool UseCode(string code) => code != "" && m_UsedCodes.Add(code);
+        private bool UseCode(string code) => code != "" && m_Store.usedCodes.Add(code);
 
         private (int, object) Handle(HttpListenerRequest req)
         {
@@ -117,14 +125,14 @@ namespace CreditServerStub
             switch (path)
             {
                 case "/health": return (200, Ok(DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString()));
-                case "/user/guest": return (200, Ok(Guest(S("device_id"))));
-                case "/user/social": return (200, UseCode(S("code")) ? Ok(NewUser()) : R(5001, "wechat code refused"));
+                case "/user/guest": return (200, Ok(Info(Guest(S("device_id")))));
+                case "/user/social": return (200, UseCode(S("code")) ? Ok(Info(NewUser())) : R(5001, "wechat code refused"));
             }
-            m_Users.TryGetValue(S("user_id"), out var u);
+            m_Store.users.TryGetValue(S("user_id"), out var u);
             Func<object> route = path switch
             {
-                "/user/bind_social" => () => UseCode(S("code")) ? Ok(u) : R(5001, "wechat code refused"),
-                "/user/info" => () => Ok(u),
+                "/user/bind_social" => () => UseCode(S("code")) ? Ok(Info(u)) : R(5001, "wechat code refused"),
+                "/user/info" => () => Ok(Info(u)),
                 "/mission/info" => () => Ok(Settings.missions.Select(m => new { m.id, m.name, m.limit_type, bonus = m.bonus ?? 0 })),
                 "/mission/submit" => () => Submit(u, S("mission_id"), I("bonus"), I("cost"), I("multiple")),
                 "/mission/multiple" => () => Multiple(u, S("mission_id"), S("record_id"), I("multiple")),
@@ -140,9 +148,9 @@ namespace CreditServerStub
 
         private User Guest(string deviceId)
         {
-            if (!m_Guests.TryGetValue(deviceId, out var u))
-                m_Guests[deviceId] = u = NewUser();
-            return u;
+            if (!m_Store.guests.TryGetValue(deviceId, out var id))
+                m_Store.guests[deviceId] = id = NewUser().id;
+            return m_Store.users[id];
         }
 
         private object Submit(User u, string missionId, int clientBonus, int cost, int multiple)
@@ -150,7 +158,7 @@ namespace CreditServerStub
             var m = Settings.missions.Find(x => x.id == missionId);
             if (m == null)
                 return R(2001, "unknown mission");
-            var mine = m_Recs.Where(r => r.user == u && r.mission_id == m.id);
+            var mine = m_Store.recs.Where(r => r.user_id == u.id && r.mission_id == m.id);
             if (m.daily_limit > 0 && mine.Count(r => r.date == DateTime.Today) >= m.daily_limit)
                 return R(10001, "daily limit reached");
             if (m.global_limit > 0 && mine.Count() >= m.global_limit)
@@ -159,14 +167,14 @@ namespace CreditServerStub
             if (u.current_coin + delta < 0)
                 return R(3001, "not enough points");
             u.current_coin += delta;
-            var rec = new Rec { id = "r" + (m_Recs.Count + 1), mission_id = m.id, bonus = bonus, user = u, date = DateTime.Today };
-            m_Recs.Add(rec);
-            return Ok(new { u.current_coin, coin_delta = delta, record = rec });
+            var rec = new Rec { id = "r" + (m_Store.recs.Count + 1), mission_id = m.id, bonus = bonus, user_id = u.id, date = DateTime.Today };
+            m_Store.recs.Add(rec);
+            return Ok(new { u.current_coin, coin_delta = delta, record = Info(rec) });
         }
 
         private object Multiple(User u, string missionId, string recordId, int multiple)
         {
-            var rec = m_Recs.Find(r => r.id == recordId && r.user == u && r.mission_id == missionId);
+            var rec = m_Store.recs.Find(r => r.id == recordId && r.user_id == u.id && r.mission_id == missionId);
             if (rec == null)
                 return R(2003, "record not found");
             if (rec.doubled)
@@ -174,13 +182,13 @@ namespace CreditServerStub
             int delta = rec.bonus * (multiple - 1);
             u.current_coin += delta;
             rec.doubled = true;
-            return Ok(new { u.current_coin, coin_delta = delta, record = rec });
+            return Ok(new { u.current_coin, coin_delta = delta, record = Info(rec) });
         }
 
         private object Query(User u, string missionId, int days, int size, int index)
         {
-            var list = m_Recs.Where(r => r.user == u && (missionId == "" || r.mission_id == missionId) && (days <= 0 || r.date > DateTime.Today.AddDays(-days))).Reverse().ToList();
-            return Ok(new { total = list.Count, records = list.Skip((index - 1) * size).Take(size) });
+            var list = m_Store.recs.Where(r => r.user_id == u.id && (missionId == "" || r.mission_id == missionId) && (days <= 0 || r.date > DateTime.Today.AddDays(-days))).Reverse().ToList();
+            return Ok(new { total = list.Count, records = list.Skip((index - 1) * size).Take(size).Select(Info) });
         }
 
         private object Withdraw(User u, string missionId)
@@ -200,7 +208,7 @@ namespace CreditServerStub
 
         private object InviteBind(User u, string code)
         {
-            if (!m_Users.TryGetValue(code, out var inviter) || inviter == u)
+            if (!m_Store.users.TryGetValue(code, out var inviter) || inviter == u)
                 return R(4001, "bad invite code");
             if (u.inviter != null)
                 return R(4002, "invite code already bound");

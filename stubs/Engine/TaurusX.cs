@@ -19,19 +19,17 @@ namespace TaurusXAdSdk.Api
             m_AdUnitId = adUnitId;
         }
 
-        public bool IsShowing { get; private set; }
         /// <summary>Raised by a player's tap on the ad; with no ad service here, nothing taps it.</summary>
         public event Action OnAdClicked;
 
         public void Show(int x, int y, AdPosition position)
         {
-            IsShowing = true;
             Debug.Log(string.Format("[Ad] {0} shown at ({1},{2}) {3}", m_AdUnitId, x, y, position));
         }
 
         public void Hide()
         {
-            IsShowing = false;
+            Debug.Log(string.Format("[Ad] {0} hidden", m_AdUnitId));
         }
     }
 

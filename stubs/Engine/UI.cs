@@ -77,11 +77,44 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get { return m_OnClick; } }
     }
 
+    /// <summary>Turning a toggle of the group on turns the group's other toggles off.</summary>
     public class Toggle : Selectable
     {
         [SerializeField] private bool m_IsOn;
+        [SerializeField] private ToggleGroup m_Group;
 
-        public bool isOn { get { return m_IsOn; } set { m_IsOn = value; } }
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                m_IsOn = value;
+                if (value && m_Group != null) m_Group.NotifyToggleOn(this);
+            }
+        }
+
+        void OnEnable()
+        {
+            if (m_Group != null) m_Group.toggles.Add(this);
+        }
+
+        void OnDisable()
+        {
+            if (m_Group != null) m_Group.toggles.Remove(this);
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
+
+        internal void NotifyToggleOn(Toggle on)
+        {
+            foreach (var toggle in toggles.ToArray())
+            {
+                if (toggle != on) toggle.isOn = false;
+            }
+        }
     }
 
     public class ScrollRect : UIBehaviour

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -112,12 +111,10 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float deltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return time; } }
 
         internal static void Advance(float dt)
         {
-            deltaTime = dt;
             time += dt;
         }
     }
@@ -162,7 +159,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public byte[] bytes { get; internal set; }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
     }
 
     public static class Resources
@@ -181,7 +177,10 @@ namespace UnityEngine
                 var sizes = new Dictionary<string, int>();
                 if (view.TryGetProperty("sizes", out var s))
                     foreach (var p in s.EnumerateObject()) sizes[p.Name] = p.Value.GetInt32();
-                return Views.Build(view.GetProperty("component").GetString(), sizes) as T;
+                var shared = new List<string>();
+                if (view.TryGetProperty("shared", out var names))
+                    foreach (var n in names.EnumerateArray()) shared.Add(n.GetString());
+                return Views.Build(view.GetProperty("component").GetString(), sizes, shared) as T;
             }
             return null;
         }
@@ -223,12 +222,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             values[key] = value;
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
             Save();
         }
 

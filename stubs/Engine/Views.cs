@@ -10,42 +10,50 @@ namespace UnityEngine
     public static class Views
     {
         /// <summary>An inactive object holding the named component, with a child object for every empty serialized
-        /// field of a Component or GameObject type (arrays and lists get sizes[fieldName] children).</summary>
-        public static GameObject Build(string componentType, IDictionary<string, int> sizes)
+        /// field of a Component or GameObject type (arrays and lists get sizes[fieldName] children). The fields
+        /// named in shared hold one object for the whole view, made where such a field is first met.</summary>
+        public static GameObject Build(string componentType, IDictionary<string, int> sizes, IEnumerable<string> shared = null)
         {
             var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(componentType)).First(t => t != null);
             var root = new GameObject(type.Name);
             root.m_Active = false;
-            Wire(root.AddComponent(type), sizes);
+            var made = (shared ?? new string[0]).ToDictionary(name => name, name => (object)null);
+            Wire(root.AddComponent(type), sizes, made);
             return root;
         }
 
-        static void Wire(Component c, IDictionary<string, int> sizes)
+        static void Wire(Component c, IDictionary<string, int> sizes, Dictionary<string, object> shared)
         {
             foreach (var f in SerializedFields(c.GetType()))
             {
                 var value = f.GetValue(c);
                 var element = ElementType(f.FieldType);
-                if (IsObjectType(f.FieldType) && value == null)
+                if (IsObjectType(f.FieldType) && value == null && shared.TryGetValue(f.Name, out var one) && one != null)
                 {
-                    f.SetValue(c, NewChild(c, f.Name, f.FieldType, sizes));
+                    f.SetValue(c, one);
+                }
+                else if (IsObjectType(f.FieldType) && value == null)
+                {
+                    var child = NewChild(c, f.Name, f.FieldType, sizes, shared);
+                    if (shared.ContainsKey(f.Name)) shared[f.Name] = child;
+                    f.SetValue(c, child);
                 }
                 else if (element != null && IsObjectType(element) && (value == null || ((ICollection)value).Count == 0))
                 {
                     sizes.TryGetValue(f.Name, out int n);
-                    var items = Enumerable.Range(0, n).Select(i => NewChild(c, f.Name + i, element, sizes)).ToList();
+                    var items = Enumerable.Range(0, n).Select(i => NewChild(c, f.Name + i, element, sizes, shared)).ToList();
                     f.SetValue(c, MakeCollection(f.FieldType, element, items));
                 }
             }
         }
 
-        static object NewChild(Component owner, string name, Type type, IDictionary<string, int> sizes)
+        static object NewChild(Component owner, string name, Type type, IDictionary<string, int> sizes, Dictionary<string, object> shared)
         {
             var go = new GameObject(name);
             go.transform.parent = owner.transform;
             if (type == typeof(GameObject)) return go;
             var c = go.AddComponent(type);
-            Wire(c, sizes);
+            Wire(c, sizes, shared);
             return c;
         }
 

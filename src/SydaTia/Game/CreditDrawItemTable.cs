@@ -116,10 +116,6 @@ namespace SydaTia.Game
 			m_DataCache.Add(key, memberInstance);
 			m_DataList.Add(memberInstance);
 		}
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
 		public static int count
 		{
 			get { return m_DataCache.Count; }
@@ -141,7 +137,9 @@ namespace SydaTia.Game
 		{
 			for (int i = 0; i < m_DataList.Count; ++i) {
 				if (m_DataList[i].portId == portId)
+				{
 					return m_DataList[i];
+				}
 			}
 			return null;
 		}

@@ -80,27 +80,6 @@ namespace SydaTia.Game
 			m_DataCache.Add(key, memberInstance);
 			m_DataList.Add(memberInstance);
 		}
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
-		public static int count
-		{
-			get { return m_DataCache.Count; }
-		}
-		public static List<TDCreditLanguage> dataList
-		{
-			get { return m_DataList; }
-		}
-		public static TDCreditLanguage GetData(string key)
-		{
-			if(!m_DataCache.ContainsKey(key))
-			{
-				Log.w(string.Format("Can't find key {0} in " + "TDCreditLanguage", key));
-				return null;
-			}
-			return m_DataCache[key];
-		}
 		public static string GetFormat(string key, params object[] args)
 		{
 			TDCreditLanguage data;

@@ -89,14 +89,6 @@ namespace SydaTia.Game
 			m_DataCache.Add(key, memberInstance);
 			m_DataList.Add(memberInstance);
 		}
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
-		public static int count
-		{
-			get { return m_DataCache.Count; }
-		}
 		public static List<TDCreditPrize> dataList
 		{
 			get { return m_DataList; }

@@ -116,32 +116,17 @@ namespace SydaTia.Game
 			m_DataCache.Add(key, memberInstance);
 			m_DataList.Add(memberInstance);
 		}
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
-		public static int count
-		{
-			get { return m_DataCache.Count; }
-		}
 		public static List<TDCreditTask> dataList
 		{
 			get { return m_DataList; }
-		}
-		public static TDCreditTask GetData(int key)
-		{
-			if(!m_DataCache.ContainsKey(key))
-			{
-				Log.w(string.Format("Can't find key {0} in " + "TDCreditTask", key));
-				return null;
-			}
-			return m_DataCache[key];
 		}
 		public static TDCreditTask GetTaskConf(string serverId)
 		{
 			for (int i = 0; i < m_DataList.Count; ++i) {
 				if (m_DataList[i].serverId == serverId)
+				{
 					return m_DataList[i];
+				}
 			}
 			return null;
 		}

@@ -89,10 +89,6 @@ namespace SydaTia.Game
 			m_DataCache.Add(key, memberInstance);
 			m_DataList.Add(memberInstance);
 		}
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
 		public static int count
 		{
 			get { return m_DataCache.Count; }
@@ -100,15 +96,6 @@ namespace SydaTia.Game
 		public static List<TDCreditWheel> dataList
 		{
 			get { return m_DataList; }
-		}
-		public static TDCreditWheel GetData(int key)
-		{
-			if(!m_DataCache.ContainsKey(key))
-			{
-				Log.w(string.Format("Can't find key {0} in " + "TDCreditWheel", key));
-				return null;
-			}
-			return m_DataCache[key];
 		}
 	}
 }

@@ -24,27 +24,4 @@ namespace SydaTia.Game
             TMonoSingleton<UIMgr>.S.OpenPanel(UIID.GamingPanel);
         }
     }
-
-    /// <summary>Parses every config table from Resources/Config.</summary>
-    public class TableModule : AbstractModule
-    {
-        private static readonly TDTableMetaData[] TABLES =
-        {
-            TDDrawRuleTable.metaData, TDFreeUpgradeTable.metaData, TDPlayerGradeTable.metaData,
-            TDLanguageTable.metaData, TDConstTable.metaData, TDUpgradeItemTable.metaData,
-            TDCreditLanguageTable.metaData, TDCreditDrawItemTable.metaData, TDCreditTaskTable.metaData,
-            TDCreditAchievementTable.metaData, TDCreditJPTaskTable.metaData, TDCreditPrizeTable.metaData,
-            TDCreditSignTable.metaData, TDCreditWheelTable.metaData,
-        };
-
-        protected override void OnComAwake()
-        {
-            foreach (var table in TABLES)
-            {
-                var asset = Resources.Load<TextAsset>("Config/" + table.tableName);
-                if (asset == null) Log.e("Can't find table " + table.tableName);
-                else table.onParse(asset.bytes);
-            }
-        }
-    }
 }

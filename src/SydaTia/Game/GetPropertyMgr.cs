@@ -4,16 +4,6 @@ using UnityEngine;
 
 namespace SydaTia.Game
 {
-    public interface IGetPropertyHolder
-    {
-        void GetProperty();
-    }
-
-    public interface IGetPropertyHolderOfDouble
-    {
-        void GetProperty();
-    }
-
     /// <summary>
     /// Grants a reward popup's doubled reward once its video was watched.
     /// </summary>
@@ -23,11 +13,9 @@ namespace SydaTia.Game
         private IGetPropertyHolderOfDouble m_HolderDouble;
         private float m_LastFullAdTime = float.MinValue;
 
-        public bool isUnDouble { get; private set; }
-
+        /// <summary>Nothing in this code reads the state back.</summary>
         public void SetUnDoubleState(bool unDouble)
         {
-            isUnDouble = unDouble;
         }
 
         public void SetHolder(IGetPropertyHolder holder)
@@ -42,79 +30,31 @@ namespace SydaTia.Game
 
         public void OnPropertyAdFinishSuccess(bool watched)
         {
-            if (watched && m_Holder != null) m_Holder.GetProperty();
+            if (watched && m_Holder != null)
+            {
+                m_Holder.GetProperty();
+            }
             m_Holder = null;
         }
 
         public void OnDoublePropertyAdFinishSuccess(bool watched)
         {
-            if (watched && m_HolderDouble != null) m_HolderDouble.GetProperty();
+            if (watched && m_HolderDouble != null)
+            {
+                m_HolderDouble.GetProperty();
+            }
             m_HolderDouble = null;
         }
 
         /// <summary>At most once per fullad_cd seconds.</summary>
         public void ShowFullscreenViewAd()
         {
-            if (Time.realtimeSinceStartup - m_LastFullAdTime < TSingleton<CreditRemoteConfMgr>.S.adCDHandler.adCD) return;
+            if (Time.realtimeSinceStartup - m_LastFullAdTime < TSingleton<CreditRemoteConfMgr>.S.adCDHandler.adCD)
+            {
+                return;
+            }
             m_LastFullAdTime = Time.realtimeSinceStartup;
             new InterstitialAd("FullscreenView").Show();
-        }
-    }
-
-    public class GetCoinPropertyHolder : IGetPropertyHolder
-    {
-        public BigInteger reward;
-        public string missionId;
-        public string recordId;
-
-        public void GetProperty()
-        {
-            TSingleton<CreditServerMgr>.S.MissionSubmitMultple(missionId, recordId);
-        }
-    }
-
-    public class GetItemPropertyHolder : GetCoinPropertyHolder
-    {
-        public string icon;
-    }
-
-    public class GetGasPropertyHolder : IGetPropertyHolder
-    {
-        public BigInteger reward;
-
-        public void GetProperty()
-        {
-            DataClassHandler<GameData>.data.AddGas(reward);
-        }
-    }
-
-    public class GetIphonePiecePropertyHolder : IGetPropertyHolderOfDouble
-    {
-        public double reward;
-
-        public void GetProperty()
-        {
-            DataClassHandler<CreditJackpotData>.data.AddPhoneChips((float)reward);
-        }
-    }
-
-    public class GetIphoneSuperPiecePropertyHolder : IGetPropertyHolderOfDouble
-    {
-        public double reward;
-
-        public void GetProperty()
-        {
-            DataClassHandler<CreditJackpotData>.data.AddSuperPhoneChips((float)reward);
-        }
-    }
-
-    public class GetCoinBagPiecePropertyHolder : IGetPropertyHolderOfDouble
-    {
-        public double reward;
-
-        public void GetProperty()
-        {
-            DataClassHandler<CreditJackpotData>.data.AddCoinBagPiece((float)reward);
         }
     }
 }

@@ -116,18 +116,6 @@ namespace SydaTia.Game
 			m_DataCache.Add(key, memberInstance);
 			m_DataList.Add(memberInstance);
 		}
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
-		public static int count
-		{
-			get { return m_DataCache.Count; }
-		}
-		public static List<TDUpgradeItem> dataList
-		{
-			get { return m_DataList; }
-		}
 		public static TDUpgradeItem GetData(int key)
 		{
 			if(!m_DataCache.ContainsKey(key))
@@ -145,7 +133,9 @@ namespace SydaTia.Game
 		{
 			for (int i = 0; i < m_DataList.Count; ++i) {
 				if (m_DataList[i].serverId == missionId)
+				{
 					return m_DataList[i];
+				}
 			}
 			return null;
 		}

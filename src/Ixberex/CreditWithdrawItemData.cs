@@ -1,0 +1,9 @@
+namespace Ixberex
+{
+    public class CreditWithdrawItemData
+    {
+        public double cash;
+        public int needPt;
+        public int limit;
+    }
+}

@@ -1,0 +1,13 @@
+namespace Ixberex
+{
+    public enum EngineUI
+    {
+        FloatMessagePanel = 100000,
+        MsgBoxPanel,
+        HighlightMaskPanel,
+        GuideHandPanel,
+        MaskPanel,
+        ColorFadeTransition,
+        RatePanel,
+    }
+}

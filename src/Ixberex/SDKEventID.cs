@@ -1,0 +1,7 @@
+namespace Ixberex
+{
+    public enum SDKEventID
+    {
+        OnMixViewViewClicked = 3000,
+    }
+}

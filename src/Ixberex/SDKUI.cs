@@ -1,0 +1,8 @@
+namespace Ixberex
+{
+    public enum SDKUI
+    {
+        AdDisplayer = 200000,
+        OfficialVersionAdPanel,
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Ixberex
+{
+    public class WorldUIBindPos : MonoBehaviour
+    {
+    }
+}

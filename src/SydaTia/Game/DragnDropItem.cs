@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    public class DragnDropItem : MonoBehaviour
+    {
+        public int level;
+    }
+}

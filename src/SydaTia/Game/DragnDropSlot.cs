@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    public class DragnDropSlot : MonoBehaviour
+    {
+        public DragnDropItem item { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using Ixberex;
+
+namespace SydaTia.Game
+{
+    public class GetCoinPropertyHolder : IGetPropertyHolder
+    {
+        public BigInteger reward;
+        public string missionId;
+        public string recordId;
+
+        public void GetProperty()
+        {
+            TSingleton<CreditServerMgr>.S.MissionSubmitMultple(missionId, recordId);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SydaTia.Game
+{
+    public class GetItemPropertyHolder : GetCoinPropertyHolder
+    {
+        public string icon;
+    }
+}
