@@ -21,11 +21,6 @@ namespace Ixberex
             return new BigInteger(value);
         }
 
-        public static implicit operator BigInteger(long value)
-        {
-            return new BigInteger(value);
-        }
-
         public static explicit operator double(BigInteger value)
         {
             return (double)value.m_Value;

@@ -8,22 +8,19 @@ namespace SydaTia.Game
     {
         [SerializeField] private DragnDropSlot[] m_Slots;
 
-        private Dictionary<int, DragnDropSlot> m_DictAllSlots;
+        private readonly Dictionary<int, DragnDropSlot> m_DictAllSlots = new Dictionary<int, DragnDropSlot>();
 
         /// <summary>Slot index to slot.</summary>
         public Dictionary<int, DragnDropSlot> dictAllSlots
         {
-            get
+            get { return m_DictAllSlots; }
+        }
+
+        private void Awake()
+        {
+            for (int i = 0; i < m_Slots.Length; i++)
             {
-                if (m_DictAllSlots == null)
-                {
-                    m_DictAllSlots = new Dictionary<int, DragnDropSlot>();
-                    for (int i = 0; i < m_Slots.Length; i++)
-                    {
-                        m_DictAllSlots.Add(i, m_Slots[i]);
-                    }
-                }
-                return m_DictAllSlots;
+                m_DictAllSlots.Add(i, m_Slots[i]);
             }
         }
 

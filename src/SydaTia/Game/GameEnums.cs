@@ -44,9 +44,4 @@ namespace SydaTia.Game
         TvPiece = 6,
         TvSuperPiece = 7,
     }
-
-    public static class PlayerLevelID
-    {
-        public const int lv5 = 5;
-    }
 }

@@ -6,7 +6,7 @@ namespace SydaTia.Game
     /// <summary>Parses every config table from Resources/Config.</summary>
     public class TableModule : AbstractModule
     {
-        private static readonly TDTableMetaData[] TABLES =
+        private static readonly TDTableMetaData[] m_Tables =
         {
             TDDrawRuleTable.metaData, TDFreeUpgradeTable.metaData, TDPlayerGradeTable.metaData,
             TDLanguageTable.metaData, TDConstTable.metaData, TDUpgradeItemTable.metaData,
@@ -17,7 +17,7 @@ namespace SydaTia.Game
 
         protected override void OnComAwake()
         {
-            foreach (TDTableMetaData table in TABLES)
+            foreach (TDTableMetaData table in m_Tables)
             {
                 TextAsset asset = Resources.Load<TextAsset>("Config/" + table.tableName);
                 if (asset == null)
