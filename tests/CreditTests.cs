@@ -229,7 +229,6 @@ namespace Tests
                 Jackpot.m_InviteCount = -1;
                 ServerManager.GetInviteRecord();
                 WaitFor(() => invitees.Count == 1);
-                Assert.Equal(new[] { id }, ((CreditHttpPortData.Get_Invitation_Record.SubData)invitees[0][0]).records);
                 Assert.Equal(1, Jackpot.m_InviteCount);
             }
             finally

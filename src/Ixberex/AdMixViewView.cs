@@ -10,7 +10,7 @@ namespace Ixberex
         public void BindAdInterface(string adName)
         {
             m_Ad = new MixViewAd(adName);
-            m_Ad.OnAdClicked += OnAdClicked;
+            m_Ad.OnAdClicked += () => TSingleton<EventSystem>.S.Send(SDKEventID.OnMixViewViewClicked);
         }
 
         public void ShowAd(int x, int y, AdPosition position)
@@ -26,11 +26,6 @@ namespace Ixberex
         /// <summary>The ad SDK stand-in always fills, so there is nothing to retry.</summary>
         public void SetRetryParams(int count, int interval)
         {
-        }
-
-        private void OnAdClicked()
-        {
-            TSingleton<EventSystem>.S.Send(SDKEventID.OnMixViewViewClicked);
         }
     }
 }

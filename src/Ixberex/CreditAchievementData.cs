@@ -18,11 +18,7 @@ namespace Ixberex
             foreach (CreditHttpPortData.Record record in records)
             {
                 TDCreditAchievement conf = TDCreditAchievementTable.GetAchievementConf(record.mission_id);
-                if (conf == null)
-                {
-                    continue;
-                }
-                CreditTaskRecorder recorder = GetAchieveRecorder(conf.id);
+                CreditTaskRecorder recorder = conf == null ? null : GetAchieveRecorder(conf.id);
                 if (recorder != null)
                 {
                     recorder.rewarded = true;

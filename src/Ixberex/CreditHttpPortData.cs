@@ -107,12 +107,9 @@ namespace Ixberex
 
         public class Get_Withdraw_Info
         {
+            /// <summary>A withdraw mission; no field of it is read here.</summary>
             public class Mission
             {
-                public string id;
-                public double cash;
-                public int cost;
-                public int limit;
             }
 
             public class SubData
@@ -146,7 +143,6 @@ namespace Ixberex
             public class SubData
             {
                 public int total;
-                public List<string> records;
             }
 
             public class DataReceive : Receive

@@ -22,10 +22,7 @@ namespace Ixberex
             TSingleton<CreditServerMgr>.S.InitUserInfo(null);
         }
 
-        /// <summary>
-        /// The coin-damping level is worked out again from the user's points first: the level sent at
-        /// init came before CreditTaskMgr listened, and the mission info waits for it.
-        /// </summary>
+        /// <summary>The damping level, which the mission info waits for, is worked out for this user first.</summary>
         private void OnCreditUserInfoFetched(int key, params object[] args)
         {
             TSingleton<CreditRemoteConfMgr>.S.coinDampingHandler.GetCoinDampingLvl();

@@ -1,6 +1,5 @@
 namespace Ixberex
 {
-    /// <summary>Each sign_N mission is once per account, so the seven days are signed once.</summary>
     public class CreditSignData
     {
         /// <summary>The days signed, 0 to 7.</summary>

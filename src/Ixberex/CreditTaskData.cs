@@ -68,15 +68,7 @@ namespace Ixberex
             m_Handlers.Clear();
             foreach (CreditTaskRecorder recorder in recorders)
             {
-                CreditTaskHandler handler;
-                if (recorder.GetTaskType() == CreditTaskType.CheckPlayTime)
-                {
-                    handler = new CreditTaskHandler_CheckPlayTime();
-                }
-                else
-                {
-                    handler = new CreditTaskHandler();
-                }
+                CreditTaskHandler handler = recorder.GetTaskType() == CreditTaskType.CheckPlayTime ? new CreditTaskHandler_CheckPlayTime() : new CreditTaskHandler();
                 handler.RegisterHandler(recorder);
                 m_Handlers.Add(handler);
             }

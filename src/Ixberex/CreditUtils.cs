@@ -4,7 +4,6 @@ namespace Ixberex
 {
     public static class CreditUtils
     {
-        /// <summary>The suffix of a mission's id at a coin-damping level above 0.</summary>
         private const string DAMPING_SUFFIX = "_d";
 
         public static string Today()
@@ -16,18 +15,13 @@ namespace Ixberex
         public static string GetStagedMissionId(string serverId)
         {
             int lvl = TSingleton<CreditRemoteConfMgr>.S.coinDampingHandler.coinDampingLvl;
-            if (lvl == 0)
-            {
-                return serverId;
-            }
-            return serverId + DAMPING_SUFFIX + lvl;
+            return lvl == 0 ? serverId : serverId + DAMPING_SUFFIX + lvl;
         }
 
         public static string GetOriginMissionId(string missionId)
         {
             int index = missionId.LastIndexOf(DAMPING_SUFFIX, StringComparison.Ordinal);
-            int lvl;
-            if (index > 0 && int.TryParse(missionId.Substring(index + DAMPING_SUFFIX.Length), out lvl))
+            if (index > 0 && int.TryParse(missionId.Substring(index + DAMPING_SUFFIX.Length), out _))
             {
                 return missionId.Substring(0, index);
             }

@@ -15,14 +15,7 @@ namespace Ixberex
                 if (m_Data == null)
                 {
                     string json = PlayerPrefs.GetString(typeof(T).Name);
-                    if (string.IsNullOrEmpty(json))
-                    {
-                        m_Data = new T();
-                    }
-                    else
-                    {
-                        m_Data = JsonMapper.ToObject<T>(json);
-                    }
+                    m_Data = string.IsNullOrEmpty(json) ? new T() : JsonMapper.ToObject<T>(json);
                 }
                 return m_Data;
             }

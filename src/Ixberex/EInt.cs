@@ -4,19 +4,8 @@ namespace Ixberex
     {
         private int m_Value;
 
-        public static implicit operator EInt(int value)
-        {
-            return new EInt { m_Value = value };
-        }
-
-        public static implicit operator int(EInt value)
-        {
-            return value.m_Value;
-        }
-
-        public override string ToString()
-        {
-            return m_Value.ToString();
-        }
+        public static implicit operator EInt(int value) { return new EInt { m_Value = value }; }
+        public static implicit operator int(EInt value) { return value.m_Value; }
+        public override string ToString() { return m_Value.ToString(); }
     }
 }

@@ -15,16 +15,14 @@ namespace Ixberex
         public void Register<T>(T key, OnEvent f)
         {
             int k = Convert.ToInt32(key);
-            OnEvent e;
-            m_Events.TryGetValue(k, out e);
+            m_Events.TryGetValue(k, out var e);
             m_Events[k] = e + f;
         }
 
         public void UnRegister<T>(T key, OnEvent f)
         {
             int k = Convert.ToInt32(key);
-            OnEvent e;
-            if (m_Events.TryGetValue(k, out e))
+            if (m_Events.TryGetValue(k, out var e))
             {
                 m_Events[k] = e - f;
             }
@@ -33,8 +31,7 @@ namespace Ixberex
         public void Send<T>(T key, params object[] args)
         {
             int k = Convert.ToInt32(key);
-            OnEvent e;
-            if (m_Events.TryGetValue(k, out e) && e != null)
+            if (m_Events.TryGetValue(k, out var e) && e != null)
             {
                 e(k, args);
             }

@@ -2,14 +2,7 @@ namespace Ixberex
 {
     public static class RandomHelper
     {
-        public static int Range(int min, int max)
-        {
-            return UnityEngine.Random.Range(min, max);
-        }
-
-        public static float Range(float min, float max)
-        {
-            return UnityEngine.Random.Range(min, max);
-        }
+        public static int Range(int min, int max) { return UnityEngine.Random.Range(min, max); }
+        public static float Range(float min, float max) { return UnityEngine.Random.Range(min, max); }
     }
 }

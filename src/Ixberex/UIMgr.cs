@@ -14,7 +14,7 @@ namespace Ixberex
         private readonly Dictionary<int, AbstractPanel> m_Singletons = new Dictionary<int, AbstractPanel>();
         private readonly List<AbstractPanel> m_Opened = new List<AbstractPanel>();
 
-        /// <summary>Resources.Load takes a path under the Resources folder, so a prefix path's leading folder is left out.</summary>
+        /// <summary>Resources.Load takes the path under this folder.</summary>
         private const string RESOURCES_FOLDER = "Resources/";
 
         public List<AbstractPanel> openPanels { get { return m_Opened; } }
@@ -34,11 +34,9 @@ namespace Ixberex
                 return;
             }
 
-            AbstractPanel panel;
-            if (!data.singleton || !m_Singletons.TryGetValue(uiID, out panel))
+            if (!data.singleton || !m_Singletons.TryGetValue(uiID, out var panel))
             {
-                GameObject view;
-                if (!m_Views.TryGetValue(uiID, out view))
+                if (!m_Views.TryGetValue(uiID, out var view))
                 {
                     string path = string.Format(PanelData.PREFIX_PATH, data.prefabPath);
                     if (path.StartsWith(RESOURCES_FOLDER))

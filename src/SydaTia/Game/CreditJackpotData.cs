@@ -60,12 +60,7 @@ namespace SydaTia.Game
 
         public DrawItemData GetSingleDrawItemData(int id)
         {
-            DrawItemData data;
-            if (GetDrawItemData().TryGetValue(id, out data))
-            {
-                return data;
-            }
-            return null;
+            return GetDrawItemData().TryGetValue(id, out var data) ? data : null;
         }
 
         public Dictionary<int, CreditJPTaskData> GetCreditJPTaskDatas()

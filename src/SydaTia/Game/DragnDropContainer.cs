@@ -24,7 +24,6 @@ namespace SydaTia.Game
             }
         }
 
-        /// <summary>The merge gameplay that would use the holding panel is not part of this code.</summary>
         public void SetHoldingPanel(AbstractPanel panel)
         {
         }

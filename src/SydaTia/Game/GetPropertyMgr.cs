@@ -13,7 +13,6 @@ namespace SydaTia.Game
         private IGetPropertyHolderOfDouble m_HolderDouble;
         private float m_LastFullAdTime = float.MinValue;
 
-        /// <summary>Nothing in this code reads the state back.</summary>
         public void SetUnDoubleState(bool unDouble)
         {
         }

@@ -17,11 +17,7 @@ namespace SydaTia.Game
         public Transform FindNode()
         {
             GamingPanel panel = TMonoSingleton<UIMgr>.S.openPanels.OfType<GamingPanel>().FirstOrDefault();
-            if (panel == null)
-            {
-                return null;
-            }
-            return panel.FindGrid(m_Index);
+            return panel == null ? null : panel.FindGrid(m_Index);
         }
     }
 }

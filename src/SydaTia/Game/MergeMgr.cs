@@ -9,12 +9,8 @@ namespace SydaTia.Game
     public class MergeMgr : TSingleton<MergeMgr>
     {
         private DragnDropContainer m_Container;
-        private string m_StrCurProfit = "0";
 
-        public string strCurProfit
-        {
-            get { return m_StrCurProfit; }
-        }
+        public string strCurProfit { get; private set; } = "0";
 
         public void RegisterDragnDrop(DragnDropContainer container, DragnDropItem itemBase)
         {
@@ -30,7 +26,7 @@ namespace SydaTia.Game
             {
                 profit = profit + new BigInteger(TDUpgradeItemTable.GetLvlItem(slot.item.level).profit);
             }
-            m_StrCurProfit = BigIntToShortHelper.BigToShortString(profit);
+            strCurProfit = BigIntToShortHelper.BigToShortString(profit);
             TSingleton<EventSystem>.S.Send(EventID.OnProfitCalced);
         }
     }
