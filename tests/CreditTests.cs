@@ -33,6 +33,7 @@ namespace Tests
         public static string FloatMessageText => (string)OpenArgs(EngineUI.FloatMessagePanel)[0];
 
         public static void AssertRewardPopup(params object[] expected) => Assert.Equal(expected, RewardPopupArgs);
+
         public static SubmitData Submit(string missionId, int bonus = 0, bool orPopup = false)
         {
             var verified = Record(OnCreditMissionVerified);

@@ -23,9 +23,13 @@ namespace Tests
     public class GameFixture
     {
         public static CreditServer Server;
+
         public static readonly List<string> Logs = new List<string>();
+
         public readonly List<string> SplashLabels = new List<string>();
+
         public readonly bool SplashOpenAt2_9;
+
         public readonly bool SplashOpenAt3_1;
 
         public GameFixture()
@@ -67,6 +71,7 @@ namespace Tests
         public static Settings ServerSettings => GameFixture.Server.Settings;
 
         public static int Points => LocalData.pt;
+
         public static bool Until(Func<bool> condition, float seconds = 10)
         {
             var clock = Stopwatch.StartNew();
@@ -83,11 +88,13 @@ namespace Tests
         }
 
         public static void WaitFor(Func<bool> condition) => Assert.True(Until(condition));
+
         public static void RunFor(float seconds) => Until(() => false, seconds);
 
         public static AbstractPanel Panel(object id) => TMonoSingleton<UIMgr>.S.openPanels.LastOrDefault(panel => panel.uiID == Convert.ToInt32(id));
 
         public static object[] OpenArgs(object id) => Panel(id)?.openArgs;
+
         public static void CloseAll()
         {
             foreach (var panel in TMonoSingleton<UIMgr>.S.openPanels.ToArray().Where(panel => !(panel is GamingPanel)))
@@ -102,6 +109,7 @@ namespace Tests
         public static string ShownText(Component root, string name) => Child<Text>(root, name).text;
 
         public static void Click(Component root, string name) => Child<Button>(root, name).onClick.Invoke();
+
         public static List<object[]> Record<T>(T id)
         {
             var sent = new List<object[]>();
@@ -132,6 +140,7 @@ namespace Tests
         }
 
         public static AbstractPanel NewPanel() => new GameObject("panel").AddComponent<AbstractPanel>();
+
         public static Action LiftLimits(string prefix)
         {
             var missions = ServerSettings.missions.Where(mission => mission.id.StartsWith(prefix)).Select(mission => (mission, mission.daily_limit, mission.global_limit)).ToList();

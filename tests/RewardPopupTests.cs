@@ -26,6 +26,7 @@ namespace Tests
         }
 
         static bool IsActive(Component popup, string name) => Child<Component>(popup, name).gameObject.activeSelf;
+
         static bool AdShowing(string adUnit)
         {
             lock (GameFixture.Logs)

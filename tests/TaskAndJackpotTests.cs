@@ -23,6 +23,7 @@ namespace Tests
         static void Trigger(params object[] args) => TSingleton<EventSystem>.S.Send(OnCreditTaskTrigger, args);
 
         static int Bonus(string missionId) => (int)ServerSettings.missions.Find(mission => mission.id == missionId).bonus;
+
         static CreditTaskItemBase OpenTaskList(CreditDailyTaskRecorder recorder, out ScrollRect scroll)
         {
             var group = Build<CreditDailyTaskGroup>();
@@ -248,6 +249,7 @@ namespace Tests
         static bool JackpotPopupOpens() => Until(() => Panel(CreditUI.CreditJackpotPopPanel) != null);
 
         static IEnumerable<int> PaidFor(List<object[]> verified, string missionId) => verified.Select(args => (SubmitData)args[0]).Where(submitted => submitted.record.mission_id == missionId).Select(submitted => submitted.coin_delta);
+
         static Action KeepJackpot()
         {
             var jackpot = Jackpot;
