@@ -103,6 +103,8 @@ namespace Tests
                 Assert.False(hand.gameObject.activeSelf);
                 UI.OpenPanel(UIID.GuideWordsPanel, 3);
                 Assert.False(text.gameObject.activeSelf);
+                Engine.Step(0.25f);
+                Assert.Equal("(200.0, 300.0, 0.0)", hand.transform.position.ToString());
             }
             finally
             {

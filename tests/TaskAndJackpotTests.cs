@@ -74,11 +74,10 @@ namespace Tests
             {
                 Trigger("CheckMaxLvlUp");
                 Trigger("CheckMaxLvlUp", 2);
-                // play time adds one on any trigger
-                Assert.All(recorders, recorder => Assert.Equal(recorder == playTime ? 2 : 3, recorder.current - before[recorder]));
+                Assert.All(recorders, recorder => Assert.Equal(recorder == playTime ? 0 : 3, recorder.current - before[recorder]));
                 Assert.Equal(6, checkedRecorders.Count(args => args[0] != playTime));
                 Trigger("CheckPlayTime");
-                Assert.All(recorders, recorder => Assert.Equal(recorder == playTime ? 4 : 3, recorder.current - before[recorder]));
+                Assert.All(recorders, recorder => Assert.Equal(recorder == playTime ? 1 : 3, recorder.current - before[recorder]));
                 Assert.Equal((7, playTime), (checkedRecorders.Count, checkedRecorders.Last()[0]));
             }
             finally

@@ -52,6 +52,11 @@ namespace Ixberex
             }
         }
 
+        void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister(CreditEventID.CreditRefreshDrawTestDatas, TestCreditRefreshDrawTestDatas);
+        }
+
         void TestCreditRefreshDrawTestDatas(int key, params object[] para)
         {
             var rwdIndex = int.Parse(para[0].ToString());

@@ -15,7 +15,11 @@ namespace Ixberex
 
         protected override void OnEventTrigger(int key, params object[] args)
         {
-            m_Recorder.AddCurrent(1);
+            // The one-minute tick sends the trigger with no arguments; the base counts the others.
+            if (args == null || args.Length == 0)
+            {
+                m_Recorder.AddCurrent(1);
+            }
 
             base.OnEventTrigger(key, args);
         }

@@ -76,6 +76,7 @@ namespace SydaTia.Game
             RegisterEvent<CreditEventID>(CreditEventID.OnCreditPtUpdate, UpdateFormula);
             RegisterEvent<SDKEventID>(SDKEventID.OnMixViewViewClicked, OnClick);
 
+            m_Type = (args[0].ToString()).GetStringEnum<PropertyType>();
             // The modulo check runs before count is incremented. Example: ctrUpDuration 3 and
             // ctrUpStart 1 match counts 1, 4, 7, which are the 2nd, 5th and 8th opens. The
             // ctrUpDuration > 0 test keeps the modulo from dividing by zero.
@@ -218,6 +219,7 @@ namespace SydaTia.Game
                 // Only these types take a custom icon, which is then sized to its native size.
                 switch (m_Type)
                 {
+                    case PropertyType.Item:
                     case PropertyType.Coin:
                     case PropertyType.IphonePiece:
                     case PropertyType.IphoneSuperPiece:

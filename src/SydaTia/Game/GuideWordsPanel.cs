@@ -34,6 +34,7 @@ namespace SydaTia.Game
             // hand.
             m_TxtGuide.gameObject.SetActive(false);
             m_ImgGuideHand.gameObject.SetActive(false);
+            m_ImgGuideHand.transform.DOKill();
                 
             if (args.Length > 1)
             {
@@ -67,6 +68,13 @@ namespace SydaTia.Game
             }
         }
         
+        protected override void OnClose()
+        {
+            base.OnClose();
+
+            m_ImgGuideHand.transform.DOKill();
+        }
+
         protected override void OnPanelHideComplete()
         {
             base.OnPanelHideComplete();
