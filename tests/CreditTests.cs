@@ -277,11 +277,11 @@ namespace Tests
             int dailySupply = Jackpot.m_DailySupply;
             var fetched = Record(OnCreditRemoteConfFetched_Act);
             using var restorer = new Restorer(() => Jackpot.SetDailySupply(dailySupply));
-            Assert.Equal((-1, 8), (handler.entryLvl, handler.init_chance));
+            Assert.Equal((-1, 8), (handler.entryLvl, handler.initChance));
             using var config = WithConfig("act_params", "{\"entry_lvl\":3,\"init_chance\":5}");
             handler.Init("all");
             WaitFor(() => fetched.Count > 0);
-            Assert.Equal((3, 5, 5), (handler.entryLvl, handler.init_chance, Jackpot.m_DailySupply));
+            Assert.Equal((3, 5, 5), (handler.entryLvl, handler.initChance, Jackpot.m_DailySupply));
         }
 
         [Fact]
@@ -396,7 +396,7 @@ namespace Tests
                 common.Init("all");
             }
             WaitFor(() => ErrorCount() >= errors + 2);
-            Assert.Equal((-1, 8, 3, CreditDefine.CREDIT_COINRANDOM_DAMPINGS), (activity.entryLvl, activity.init_chance, common.dropLimit, common.ratioDampings));
+            Assert.Equal((-1, 8, 3, CreditDefine.CREDIT_COINRANDOM_DAMPINGS), (activity.entryLvl, activity.initChance, common.dropLimit, common.ratioDampings));
         }
     }
 }

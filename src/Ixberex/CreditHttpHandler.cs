@@ -60,7 +60,7 @@ namespace Ixberex
             Post("GetUserInfo", "/user/info", new { user_id = userId }, callback);
         }
 
-        public void GetMissioninfo(string userId, Action<CreditHttpPortData.Get_Mission_Info.DataReceive> callback)
+        public void GetMissionInfo(string userId, Action<CreditHttpPortData.Get_Mission_Info.DataReceive> callback)
         {
             Post("GetMissionInfo", "/mission/info", new { user_id = userId }, callback);
         }

@@ -16,7 +16,7 @@ namespace Ixberex
         private ActParamsResponse m_Data;
 
         public int entryLvl { get { return m_Data != null ? m_Data.entry_lvl : -1; } }
-        public int init_chance { get { return m_Data != null ? m_Data.init_chance : 8; } }
+        public int initChance { get { return m_Data != null ? m_Data.init_chance : 8; } }
 
         public override void Init(string channelId)
         {

@@ -7,7 +7,7 @@ namespace Ixberex
     public class CreditRCCoinDampHandler : CreditRCHandler
     {
         private int m_CoinDampingLvl;
-        private int[] m_CachedCoinDamings;
+        private int[] m_CachedCoinDampings;
 
         public int coinDampingLvl { get { return m_CoinDampingLvl; } }
 
@@ -15,7 +15,7 @@ namespace Ixberex
         {
             base.Init(channelId);
 
-            m_CachedCoinDamings = CreditDefine.CREDIT_COIN_DAMPINGS;
+            m_CachedCoinDampings = CreditDefine.CREDIT_COIN_DAMPINGS;
 
             GetCoinDampingLvl(true);
 
@@ -34,7 +34,7 @@ namespace Ixberex
                         var parseRes = JsonMapper.ToObject<CreditRCHandler.RemoteConfResponse>(response.Text);
                         if (parseRes != null && parseRes.success)
                         {
-                            m_CachedCoinDamings = Helper.String2IntArray(parseRes.data.v, "|");
+                            m_CachedCoinDampings = Helper.String2IntArray(parseRes.data.v, "|");
 
                             GetCoinDampingLvl(true);
                         }
@@ -52,14 +52,14 @@ namespace Ixberex
 
         public void GetCoinDampingLvl(bool sendEvt = true)
         {
-            if (m_CachedCoinDamings == null || m_CachedCoinDamings.Length == 0)
+            if (m_CachedCoinDampings == null || m_CachedCoinDampings.Length == 0)
                 return;
 
             bool isFind = false;
 
-            for (int i = 0; i < m_CachedCoinDamings.Length; ++i)
+            for (int i = 0; i < m_CachedCoinDampings.Length; ++i)
             {
-                if (DataClassHandler<CreditLocalData>.data.GetPts() < m_CachedCoinDamings[i])
+                if (DataClassHandler<CreditLocalData>.data.GetPts() < m_CachedCoinDampings[i])
                 {
                     m_CoinDampingLvl = i;
                     isFind = true;
@@ -68,7 +68,7 @@ namespace Ixberex
             }
 
             if (!isFind)
-                m_CoinDampingLvl = m_CachedCoinDamings.Length;
+                m_CoinDampingLvl = m_CachedCoinDampings.Length;
 
             if (sendEvt)
                 TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditRemoteConfFetched_CoinDamp);

@@ -34,7 +34,7 @@ namespace Ixberex
             m_HttpHandler = new CreditHttpHandler();
         }
 
-        bool IsResponeseCodeOk(int code, string msg)
+        bool IsResponseCodeOk(int code, string msg)
         {
             if (code == 0)
             {
@@ -128,7 +128,7 @@ namespace Ixberex
         {
             this.m_HttpHandler.RegisterGuest(appId, code, "wechat", delegate(CreditHttpPortData.UserDataReceive data)
             {
-                if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+                if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
                 {
                     // 刷新本地用户数据
                     DataClassHandler<CreditLocalData>.data.UpdateNetData(data.data);
@@ -172,7 +172,7 @@ namespace Ixberex
 
         void HandleUserData(CreditHttpPortData.UserDataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
             {
                 // 刷新本地用户数据
                 DataClassHandler<CreditLocalData>.data.UpdateNetData(data.data);
@@ -193,7 +193,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.GetMissioninfo(DataClassHandler<CreditLocalData>.data.userId, new Action<CreditHttpPortData.Get_Mission_Info.DataReceive>(UpdateMissions));
+            this.m_HttpHandler.GetMissionInfo(DataClassHandler<CreditLocalData>.data.userId, new Action<CreditHttpPortData.Get_Mission_Info.DataReceive>(UpdateMissions));
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace Ixberex
                 return;
             this.m_HttpHandler.MissionSubmit(DataClassHandler<CreditLocalData>.data.userId, missionId, delegate(CreditHttpPortData.Mission_Submit.DataReceive data)
             {
-                if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+                if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
                 {
                     // 修改客户端数据
                     DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);
@@ -227,7 +227,7 @@ namespace Ixberex
         /// <summary>
         /// 提交Double请求
         /// </summary>
-        public void MissionSubmitMultple(string missionId, string recordId)
+        public void MissionSubmitMultiple(string missionId, string recordId)
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId) || string.IsNullOrEmpty(missionId) || string.IsNullOrEmpty(recordId))
                 return;
@@ -249,7 +249,7 @@ namespace Ixberex
 
         void UpdateMissions(CreditHttpPortData.Get_Mission_Info.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
             {
                 TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditMissionInfoFetched, data);
             }
@@ -257,7 +257,7 @@ namespace Ixberex
 
         void HandleMissionRewardMultiple(CreditHttpPortData.Mission_Submit_Multi.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
             {
                 // 更新红包币数量
                 DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);
@@ -270,7 +270,7 @@ namespace Ixberex
 
         void HandleCompletionCountQuery(CreditHttpPortData.Mission_Query.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
             {
                 TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditMissionCompletionQueried,
                     data.data.total);
@@ -279,7 +279,7 @@ namespace Ixberex
 
         void HandleGlobalMissionQuery(CreditHttpPortData.Mission_Query.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
             {
                 DataClassHandler<CreditLocalData>.data.achievementData.UpdateNetData(data.data.records);
             }
@@ -307,7 +307,7 @@ namespace Ixberex
 
         void HandleWithdraw(CreditHttpPortData.Withdraw_Request.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
             {
                 // 修改客户端数据
                 DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);
@@ -320,7 +320,7 @@ namespace Ixberex
 
         void RefreshWithdrawInfo(CreditHttpPortData.Get_Withdraw_Info.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
             {
                 // 修改客户端数据
                 DataClassHandler<CreditLocalData>.data.withdrawData.UpdateNetData(data.data.today_exchange_rate, data.data.missions);
@@ -349,7 +349,7 @@ namespace Ixberex
 
         void HandleBindInviteCode(CreditHttpPortData.Bind_Invitation.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
             {
                 // 修改客户端数据
                 DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);
@@ -369,7 +369,7 @@ namespace Ixberex
 
         void HandleGetInviteRecord(CreditHttpPortData.Get_Invitation_Record.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
             {
                 TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditInviteInfoFetched, data.data);
 

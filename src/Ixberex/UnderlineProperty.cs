@@ -25,8 +25,8 @@ namespace Ixberex
         public float _height;
 
         /// <summary>
-        /// Privot position of underline
+        /// Pivot position of underline
         /// </summary>
-        public Vector2 _privot;
+        public Vector2 _pivot;
     }
 }

@@ -10,7 +10,7 @@ namespace SydaTia.Game
 
         public void GetProperty()
         {
-            TSingleton<CreditServerMgr>.S.MissionSubmitMultple(missionId, recordId);
+            TSingleton<CreditServerMgr>.S.MissionSubmitMultiple(missionId, recordId);
         }
     }
 }

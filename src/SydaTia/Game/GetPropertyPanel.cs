@@ -83,14 +83,14 @@ namespace SydaTia.Game
             if (IsGasTaken() && TSingleton<CreditRemoteConfMgr>.S.coinCtrHandler.ctrUpDuration > 0 &&
                 count % TSingleton<CreditRemoteConfMgr>.S.coinCtrHandler.ctrUpDuration == TSingleton<CreditRemoteConfMgr>.S.coinCtrHandler.ctrUpStart)
             {
-                m_CuurrentView = m_AdViewFake;
+                m_CurrentView = m_AdViewFake;
                 // The ad is offset by the absolute anchored y of the view.
                 int bottomHeight = Mathf.Abs((int)m_AdViewFake.GetComponent<RectTransform>().anchoredPosition.y);
                 m_AdViewFake.ShowAd(0, bottomHeight, TaurusXAdSdk.Api.AdPosition.Top);
             }
             else
             {
-                m_CuurrentView = m_AdView;
+                m_CurrentView = m_AdView;
                 int bottomHeight = Mathf.Abs((int)m_AdView.GetComponent<RectTransform>().anchoredPosition.y);
                 m_AdView.ShowAd(0, bottomHeight, TaurusXAdSdk.Api.AdPosition.Top);
             }
@@ -118,9 +118,9 @@ namespace SydaTia.Game
                 return;
             }
             // Only a click while the fake view is current hides both views.
-            if (m_CuurrentView != null && m_AdViewFake != null && m_CuurrentView == m_AdViewFake)
+            if (m_CurrentView != null && m_AdViewFake != null && m_CurrentView == m_AdViewFake)
             {
-                m_CuurrentView.HideAd();
+                m_CurrentView.HideAd();
                 if (m_AdView != null)
                 {
                     m_AdView.HideAd();
@@ -281,13 +281,13 @@ namespace SydaTia.Game
         {
             HideSelfWithAnim();
 
-            if (m_CuurrentView != null)
+            if (m_CurrentView != null)
             {
-                m_CuurrentView.HideAd();
+                m_CurrentView.HideAd();
 
                 // Closing while the fake view is current skips the fullscreen ad. Every other
                 // case, including no current view, shows it.
-                if (m_CuurrentView == m_AdViewFake)
+                if (m_CurrentView == m_AdViewFake)
                 {
                     return;
                 }
@@ -297,9 +297,9 @@ namespace SydaTia.Game
         
         private void OnClickDouble()
         {
-            if (m_CuurrentView != null)
+            if (m_CurrentView != null)
             {
-                m_CuurrentView.HideAd();
+                m_CurrentView.HideAd();
             }
             // Iphone, IphoneSuper, CoinBag and Tv pieces use the double-typed holder and its ad
             // callback. Other types use the BigInteger holder.
@@ -429,13 +429,13 @@ namespace SydaTia.Game
             }
         }
 
-        private AdMixViewView m_CuurrentView;
+        private AdMixViewView m_CurrentView;
 
         private void OnOfflineBack(int key, params object[] args)
         {
-            if (m_CuurrentView != null)
+            if (m_CurrentView != null)
             {
-                m_CuurrentView.HideAd();
+                m_CurrentView.HideAd();
             }
         }
         
