@@ -430,7 +430,7 @@ namespace Tests
         [Fact]
         public void CreditTextWithValuesWithoutValuesAndWithoutText()
         {
-            AutoTranslation_Creditest Enable(string name, bool withText, string key, string[] values)
+            AutoTranslation_Credit Enable(string name, bool withText, string key, string[] values)
             {
                 var holder = new GameObject(name);
                 holder.SetActive(false);
@@ -438,7 +438,7 @@ namespace Tests
                 {
                     holder.AddComponent<Text>();
                 }
-                var translation = holder.AddComponent<AutoTranslation_Creditest>();
+                var translation = holder.AddComponent<AutoTranslation_Credit>();
                 translation.m_Key = key;
                 if (values != null)
                 {

@@ -5,7 +5,7 @@ using SydaTia.Game;
 
 namespace Ixberex
 {
-    public class AutoTranslation_Creditest : AutoTranslation
+    public class AutoTranslation_Credit : AutoTranslation
     {
         public override void Translate()
         {
