@@ -94,18 +94,18 @@ namespace Ixberex
 
                 if (limitType == "global")
                 {
-                    TDCreditAchievement c = TDCreditAchievementTable.GetAchievementConf(data.data[i].id);
+                    TDCreditAchievement achievementConf = TDCreditAchievementTable.GetAchievementConf(data.data[i].id);
                
-                    if (c != null)
+                    if (achievementConf != null)
                     {
-                        DataClassHandler<CreditLocalData>.data.achievementData.GetAchieveRecorder(c.id).UpdatePt((int)data.data[i].bonus);
+                        DataClassHandler<CreditLocalData>.data.achievementData.GetAchieveRecorder(achievementConf.id).UpdatePt((int)data.data[i].bonus);
                         continue;
                     }
 
-                    TDCreditJPTask a = TDCreditJPTaskTable.GetAchievementConf(data.data[i].id);
-                    if (a != null)
+                    TDCreditJPTask jpTaskConf = TDCreditJPTaskTable.GetAchievementConf(data.data[i].id);
+                    if (jpTaskConf != null)
                     {
-                        DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[a.id].UpdateDes(data.data[i].name);
+                        DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[jpTaskConf.id].UpdateDes(data.data[i].name);
                     }
                 }
                 else if (limitType == "daily")
@@ -124,10 +124,10 @@ namespace Ixberex
                         }
                     }
 
-                    TDCreditJPTask b = TDCreditJPTaskTable.GetAchievementConf(data.data[i].id);
-                    if (b != null)
+                    TDCreditJPTask jpTaskConf = TDCreditJPTaskTable.GetAchievementConf(data.data[i].id);
+                    if (jpTaskConf != null)
                     {
-                        DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[b.id].UpdateDes(data.data[i].name);
+                        DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[jpTaskConf.id].UpdateDes(data.data[i].name);
                     }
                 }
             }

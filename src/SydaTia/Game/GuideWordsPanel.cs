@@ -44,8 +44,8 @@ namespace SydaTia.Game
                 
             if (args.Length > 2)
             {
-                var gradeNode = (args[2] as IUINodeFinder).FindNode() as RectTransform;
-                m_TxtGuide.transform.position = gradeNode.position;
+                var textNode = (args[2] as IUINodeFinder).FindNode() as RectTransform;
+                m_TxtGuide.transform.position = textNode.position;
             }
 
             if (args.Length > 3)
