@@ -70,26 +70,26 @@ namespace Ixberex
             switch (m_Conf.type.GetStringEnum<PropertyType>())
             {
                 case PropertyType.Coin:
-                    m_TextCount.text=("");
-                    m_TextSaveTime.text=("");
+                    m_TextCount.text = "";
+                    m_TextSaveTime.text = "";
                     break;
                 case PropertyType.CoinBagPiece:
-                    m_TextCount.text=(string.Format("当前获得数量:{0}", savedata.m_TotalCoinsChip.ToString("0.00")));
-                    m_TextSaveTime.text=("");
+                    m_TextCount.text = string.Format("当前获得数量:{0}", savedata.m_TotalCoinsChip.ToString("0.00"));
+                    m_TextSaveTime.text = "";
                     break;
                 case PropertyType.IphonePiece:
-                    m_TextCount.text=(string.Format("当前获得数量:{0}", savedata.m_PhoneChip.ToString("0.00")));
-                    m_TextSaveTime.text=(string.Format("存档数量:{0}", savedata.GetDrawItemData()[m_Conf.id].m_DrawNum));
+                    m_TextCount.text = string.Format("当前获得数量:{0}", savedata.m_PhoneChip.ToString("0.00"));
+                    m_TextSaveTime.text = string.Format("存档数量:{0}", savedata.GetDrawItemData()[m_Conf.id].m_DrawNum);
                     break;
                 case PropertyType.IphoneSuperPiece:
-                    m_TextCount.text=(string.Format("当前获得数量:{0}", savedata.m_SuperPhoneChip.ToString("0.00")));
-                    m_TextSaveTime.text=(string.Format("存档数量:{0}", savedata.GetDrawItemData()[m_Conf.id].m_DrawNum));
+                    m_TextCount.text = string.Format("当前获得数量:{0}", savedata.m_SuperPhoneChip.ToString("0.00"));
+                    m_TextSaveTime.text = string.Format("存档数量:{0}", savedata.GetDrawItemData()[m_Conf.id].m_DrawNum);
                     break;
                 default:
                     break;
             }
 
-            m_TextCurTime.text=(string.Format("当前抽到次数:{0}", m_CurDrawTime));
+            m_TextCurTime.text = string.Format("当前抽到次数:{0}", m_CurDrawTime);
         }
     }
 }

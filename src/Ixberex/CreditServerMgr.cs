@@ -82,7 +82,7 @@ namespace Ixberex
                 return;
             this.m_HttpHandler.QueryMissionRecord(
                 DataClassHandler<CreditLocalData>.data.userId,
-                new Action<CreditHttpPortData.Mission_Query.DataReceive>(HandleCompletionCountQuery), missionId, days, 30, 1);
+                HandleCompletionCountQuery, missionId, days, 30, 1);
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.QueryMissionRecord(DataClassHandler<CreditLocalData>.data.userId, new Action<CreditHttpPortData.Mission_Query.DataReceive>(HandleGlobalMissionQuery), null, 0, size, index);
+            this.m_HttpHandler.QueryMissionRecord(DataClassHandler<CreditLocalData>.data.userId, HandleGlobalMissionQuery, null, 0, size, index);
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Ixberex
         {
             this.m_HttpHandler.RegisterGuest(appId, code, "wechat", delegate(CreditHttpPortData.UserDataReceive data)
             {
-                if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+                if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
                 {
                     // 刷新本地用户数据
                     DataClassHandler<CreditLocalData>.data.UpdateNetData(data.data);
@@ -172,7 +172,7 @@ namespace Ixberex
 
         void HandleUserData(CreditHttpPortData.UserDataReceive data)
         {
-            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
                 // 刷新本地用户数据
                 DataClassHandler<CreditLocalData>.data.UpdateNetData(data.data);
@@ -193,7 +193,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.GetMissionInfo(DataClassHandler<CreditLocalData>.data.userId, new Action<CreditHttpPortData.Get_Mission_Info.DataReceive>(UpdateMissions));
+            this.m_HttpHandler.GetMissionInfo(DataClassHandler<CreditLocalData>.data.userId, UpdateMissions);
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace Ixberex
                 return;
             this.m_HttpHandler.MissionSubmit(DataClassHandler<CreditLocalData>.data.userId, missionId, delegate(CreditHttpPortData.Mission_Submit.DataReceive data)
             {
-                if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+                if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
                 {
                     // 修改客户端数据
                     DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);
@@ -249,7 +249,7 @@ namespace Ixberex
 
         void UpdateMissions(CreditHttpPortData.Get_Mission_Info.DataReceive data)
         {
-            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
                 TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditMissionInfoFetched, data);
             }
@@ -257,7 +257,7 @@ namespace Ixberex
 
         void HandleMissionRewardMultiple(CreditHttpPortData.Mission_Submit_Multi.DataReceive data)
         {
-            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
                 // 更新红包币数量
                 DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);
@@ -270,7 +270,7 @@ namespace Ixberex
 
         void HandleCompletionCountQuery(CreditHttpPortData.Mission_Query.DataReceive data)
         {
-            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
                 TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditMissionCompletionQueried,
                     data.data.total);
@@ -279,7 +279,7 @@ namespace Ixberex
 
         void HandleGlobalMissionQuery(CreditHttpPortData.Mission_Query.DataReceive data)
         {
-            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
                 DataClassHandler<CreditLocalData>.data.achievementData.UpdateNetData(data.data.records);
             }
@@ -307,7 +307,7 @@ namespace Ixberex
 
         void HandleWithdraw(CreditHttpPortData.Withdraw_Request.DataReceive data)
         {
-            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
                 // 修改客户端数据
                 DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);
@@ -320,7 +320,7 @@ namespace Ixberex
 
         void RefreshWithdrawInfo(CreditHttpPortData.Get_Withdraw_Info.DataReceive data)
         {
-            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
                 // 修改客户端数据
                 DataClassHandler<CreditLocalData>.data.withdrawData.UpdateNetData(data.data.today_exchange_rate, data.data.missions);
@@ -349,7 +349,7 @@ namespace Ixberex
 
         void HandleBindInviteCode(CreditHttpPortData.Bind_Invitation.DataReceive data)
         {
-            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
                 // 修改客户端数据
                 DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);
@@ -369,7 +369,7 @@ namespace Ixberex
 
         void HandleGetInviteRecord(CreditHttpPortData.Get_Invitation_Record.DataReceive data)
         {
-            if (IsResponseCodeOk(data.code, data.msg) && (object)data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
                 TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditInviteInfoFetched, data.data);
 

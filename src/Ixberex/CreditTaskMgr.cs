@@ -73,7 +73,7 @@ namespace Ixberex
                 return;
             }
 
-            CreditTaskType type = ((CreditTaskType)args[0].ToString().GetStringEnum<CreditTaskType>());
+            CreditTaskType type = args[0].ToString().GetStringEnum<CreditTaskType>();
             if (type == CreditTaskType.CheckMaxLvlUp && DataClassHandler<GameData>.data.maxLevel == PlayerLevelID.lv5)
             {
                 TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("unlock_new_lvl_5");

@@ -85,7 +85,7 @@ namespace SydaTia.Game
 			m_DataCache.Clear();
 			m_DataList.Clear();
 			DataStreamReader dataReader = new DataStreamReader (fileData);
-			int rowCount = (int)dataReader.GetRowCount();
+			int rowCount = dataReader.GetRowCount();
 			int[] filedIndex = dataReader.GetFieldIndex(TDCreditAchievement.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; ++i) {
 				TDCreditAchievement memberInstance = new TDCreditAchievement();

@@ -58,7 +58,7 @@ namespace SydaTia.Game
 			m_DataCache.Clear();
 			m_DataList.Clear();
 			DataStreamReader dataReader = new DataStreamReader (fileData);
-			int rowCount = (int)dataReader.GetRowCount();
+			int rowCount = dataReader.GetRowCount();
 			int[] filedIndex = dataReader.GetFieldIndex(TDCreditLanguage.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; ++i) {
 				TDCreditLanguage memberInstance = new TDCreditLanguage();

@@ -67,7 +67,7 @@ namespace SydaTia.Game
 			m_DataCache.Clear();
 			m_DataList.Clear();
 			DataStreamReader dataReader = new DataStreamReader (fileData);
-			int rowCount = (int)dataReader.GetRowCount();
+			int rowCount = dataReader.GetRowCount();
 			int[] filedIndex = dataReader.GetFieldIndex(TDCreditPrize.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; ++i) {
 				TDCreditPrize memberInstance = new TDCreditPrize();

@@ -94,7 +94,7 @@ namespace SydaTia.Game
 			m_DataCache.Clear();
 			m_DataList.Clear();
 			DataStreamReader dataReader = new DataStreamReader (fileData);
-			int rowCount = (int)dataReader.GetRowCount();
+			int rowCount = dataReader.GetRowCount();
 			int[] filedIndex = dataReader.GetFieldIndex(TDCreditTask.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; ++i) {
 				TDCreditTask memberInstance = new TDCreditTask();

@@ -158,7 +158,7 @@ namespace SydaTia.Game
 
 			DataStreamReader dataReader = new DataStreamReader (fileData);
 
-            int rowCount = (int)dataReader.GetRowCount();
+            int rowCount = dataReader.GetRowCount();
 			int[] filedIndex = dataReader.GetFieldIndex(TDDrawRule.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; ++i) {
 

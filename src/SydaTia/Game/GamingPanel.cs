@@ -46,11 +46,10 @@ namespace SydaTia.Game
         
         private void OnGasUpdate(int key, params object[] args)
         {
-            // maxLevel is cast to int for the upgrade table lookup. The row's name is used as a
-            // language-table key.
+            // The upgrade row's name is used as a language-table key.
             m_Txtlvl.text = string.Format("当前等级: <color=#bf0a0aFF>Lv.{0} </color> {1}",
                 DataClassHandler<GameData>.data.maxLevel,
-                TDLanguageTable.Get(TDUpgradeItemTable.GetLvlItem((int)DataClassHandler<GameData>.data.maxLevel).name));
+                TDLanguageTable.Get(TDUpgradeItemTable.GetLvlItem(DataClassHandler<GameData>.data.maxLevel).name));
             m_TxtCoins.text = string.Format("{0}  {1}/秒", BigIntToShortHelper.BigToShortString(DataClassHandler<GameData>.data.GetGasCount()),
                 TSingleton<MergeMgr>.S.strCurProfit);
         }

@@ -76,7 +76,7 @@ namespace SydaTia.Game
             RegisterEvent<CreditEventID>(CreditEventID.OnCreditPtUpdate, UpdateFormula);
             RegisterEvent<SDKEventID>(SDKEventID.OnMixViewViewClicked, OnClick);
 
-            m_Type = (args[0].ToString()).GetStringEnum<PropertyType>();
+            m_Type = args[0].ToString().GetStringEnum<PropertyType>();
             // The modulo check runs before count is incremented. Example: ctrUpDuration 3 and
             // ctrUpStart 1 match counts 1, 4, 7, which are the 2nd, 5th and 8th opens. The
             // ctrUpDuration > 0 test keeps the modulo from dividing by zero.
@@ -102,7 +102,7 @@ namespace SydaTia.Game
             m_BtnDouble.gameObject.SetActive(false);
             m_IconName = m_MissionId = m_DoubleId = null;
 
-            PropertyType type = (args[0].ToString()).GetStringEnum<PropertyType>();
+            PropertyType type = args[0].ToString().GetStringEnum<PropertyType>();
             DealWithArgs(args);
 
             // Tells the manager whether the double offer is showing. OnClose and OnClickDouble set
@@ -157,7 +157,7 @@ namespace SydaTia.Game
             
             
             // The enum's int value picks the icon, the text template and the button text.
-            m_Type = (args[0].ToString()).GetStringEnum<PropertyType>();
+            m_Type = args[0].ToString().GetStringEnum<PropertyType>();
             TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("GetProperty",m_Type.ToString());
 
             int index = (int)m_Type;

@@ -134,7 +134,7 @@ namespace SydaTia.Game
 
 			DataStreamReader dataReader = new DataStreamReader (fileData);
 
-            int rowCount = (int)dataReader.GetRowCount();
+            int rowCount = dataReader.GetRowCount();
 			int[] filedIndex = dataReader.GetFieldIndex(TDPlayerGrade.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; ++i) {
 
