@@ -80,7 +80,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.QueryMissionRecord(
+            m_HttpHandler.QueryMissionRecord(
                 DataClassHandler<CreditLocalData>.data.userId,
                 HandleCompletionCountQuery, missionId, days, 30, 1);
         }
@@ -92,7 +92,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.QueryMissionRecord(DataClassHandler<CreditLocalData>.data.userId, HandleGlobalMissionQuery, null, 0, size, index);
+            m_HttpHandler.QueryMissionRecord(DataClassHandler<CreditLocalData>.data.userId, HandleGlobalMissionQuery, null, 0, size, index);
         }
 
         /// <summary>
@@ -100,9 +100,9 @@ namespace Ixberex
         /// </summary>
         public void GetServerTime(Action _callback = null)
         {
-            this.m_HttpHandler.HealthCheck((str) =>
+            m_HttpHandler.HealthCheck((str) =>
             {
-                this.m_ServerTimestamp = str;
+                m_ServerTimestamp = str;
                 if (_callback != null)
                 {
                     _callback();
@@ -115,7 +115,7 @@ namespace Ixberex
         /// </summary>
         public void RegisterGuest()
         {
-            this.m_HttpHandler.RegisterGuest(HandleUserData);
+            m_HttpHandler.RegisterGuest(HandleUserData);
         }
 
 
@@ -126,7 +126,7 @@ namespace Ixberex
         /// </summary>
         public void RegisterWechat(string appId, string code)
         {
-            this.m_HttpHandler.RegisterGuest(appId, code, "wechat", delegate(CreditHttpPortData.UserDataReceive data)
+            m_HttpHandler.RegisterGuest(appId, code, "wechat", delegate(CreditHttpPortData.UserDataReceive data)
             {
                 if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
                 {
@@ -157,7 +157,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.BindSocial(appId, DataClassHandler<CreditLocalData>.data.userId, code, "wechat", HandleUserData);
+            m_HttpHandler.BindSocial(appId, DataClassHandler<CreditLocalData>.data.userId, code, "wechat", HandleUserData);
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.GetMissionInfo(DataClassHandler<CreditLocalData>.data.userId, UpdateMissions);
+            m_HttpHandler.GetMissionInfo(DataClassHandler<CreditLocalData>.data.userId, UpdateMissions);
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.MissionSubmit(DataClassHandler<CreditLocalData>.data.userId, missionId, delegate(CreditHttpPortData.Mission_Submit.DataReceive data)
+            m_HttpHandler.MissionSubmit(DataClassHandler<CreditLocalData>.data.userId, missionId, delegate(CreditHttpPortData.Mission_Submit.DataReceive data)
             {
                 if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
                 {
@@ -244,7 +244,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.QueryMissionRecord(DataClassHandler<CreditLocalData>.data.userId, handler, missionId, days, size, index);
+            m_HttpHandler.QueryMissionRecord(DataClassHandler<CreditLocalData>.data.userId, handler, missionId, days, size, index);
         }
 
         void UpdateMissions(CreditHttpPortData.Get_Mission_Info.DataReceive data)
@@ -292,7 +292,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId) || string.IsNullOrEmpty(missionId))
                 return;
-            this.m_HttpHandler.WithdrawRequest(DataClassHandler<CreditLocalData>.data.userId, missionId, realName, cardId, HandleWithdraw, payRemark, comment);
+            m_HttpHandler.WithdrawRequest(DataClassHandler<CreditLocalData>.data.userId, missionId, realName, cardId, HandleWithdraw, payRemark, comment);
         }
 
         /// <summary>
@@ -302,7 +302,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-			this.m_HttpHandler.GetWithdrawInfo(DataClassHandler<CreditLocalData>.data.userId, RefreshWithdrawInfo);
+			m_HttpHandler.GetWithdrawInfo(DataClassHandler<CreditLocalData>.data.userId, RefreshWithdrawInfo);
         }
 
         void HandleWithdraw(CreditHttpPortData.Withdraw_Request.DataReceive data)
@@ -334,7 +334,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-			this.m_HttpHandler.BindInviteCode(DataClassHandler<CreditLocalData>.data.userId, code, HandleBindInviteCode);
+			m_HttpHandler.BindInviteCode(DataClassHandler<CreditLocalData>.data.userId, code, HandleBindInviteCode);
         }
 
         /// <summary>
@@ -344,7 +344,7 @@ namespace Ixberex
         {
             if (string.IsNullOrEmpty(DataClassHandler<CreditLocalData>.data.userId))
                 return;
-            this.m_HttpHandler.GetInviteRecord(DataClassHandler<CreditLocalData>.data.userId, false, HandleGetInviteRecord);
+            m_HttpHandler.GetInviteRecord(DataClassHandler<CreditLocalData>.data.userId, false, HandleGetInviteRecord);
         }
 
         void HandleBindInviteCode(CreditHttpPortData.Bind_Invitation.DataReceive data)

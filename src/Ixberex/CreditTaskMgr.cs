@@ -280,7 +280,7 @@ namespace Ixberex
                     DataClassHandler<CreditLocalData>.data.achievementData.GetAchieveRecorder(achievementConf.id).GetReward();
                   
                     TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null,
-                        $"这个任务奖励已经领取过啦");
+                        "这个任务奖励已经领取过啦");
                 }
             }
         }
@@ -327,7 +327,7 @@ namespace Ixberex
             if (flag)
             {
                 TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null,
-                    $"当前奖励超出每日领取次数上限");
+                    "当前奖励超出每日领取次数上限");
             }
         }
     }

@@ -102,7 +102,6 @@ namespace SydaTia.Game
             m_BtnDouble.gameObject.SetActive(false);
             m_IconName = m_MissionId = m_DoubleId = null;
 
-            PropertyType type = args[0].ToString().GetStringEnum<PropertyType>();
             DealWithArgs(args);
 
             // Tells the manager whether the double offer is showing. OnClose and OnClickDouble set
