@@ -16,7 +16,7 @@ namespace Ixberex
 
             if (m_Text == null)
             {
-                Ixberex.Log.e("Not Find Text Componment On:" + gameObject.name);
+                Log.e("Not Find Text Componment On:" + gameObject.name);
                 return;
             }
 

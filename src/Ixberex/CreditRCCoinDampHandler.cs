@@ -31,7 +31,7 @@ namespace Ixberex
                 {
                     if (response.StatusCode == 200 && string.IsNullOrEmpty(response.Error))
                     {
-                        var parseRes = JsonMapper.ToObject<CreditRCHandler.RemoteConfResponse>(response.Text);
+                        var parseRes = JsonMapper.ToObject<RemoteConfResponse>(response.Text);
                         if (parseRes != null && parseRes.success)
                         {
                             m_CachedCoinDampings = Helper.String2IntArray(parseRes.data.v, "|");

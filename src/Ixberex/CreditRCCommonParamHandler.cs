@@ -39,7 +39,7 @@ namespace Ixberex
                 {
                     if (response.StatusCode == 200 && string.IsNullOrEmpty(response.Error))
                     {
-                        var parseRes = JsonMapper.ToObject<CreditRCHandler.RemoteConfResponse>(response.Text);
+                        var parseRes = JsonMapper.ToObject<RemoteConfResponse>(response.Text);
                         if (parseRes != null && parseRes.success && !string.IsNullOrEmpty(parseRes.data.v))
                         {
                             m_Data = JsonMapper.ToObject<CommonParamsResponse>(parseRes.data.v);

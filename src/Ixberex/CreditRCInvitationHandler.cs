@@ -29,7 +29,7 @@ namespace Ixberex
                 {
                     if (response.StatusCode == 200 && string.IsNullOrEmpty(response.Error))
                     {
-                        var parseRes = JsonMapper.ToObject<CreditRCHandler.RemoteConfResponse>(response.Text);
+                        var parseRes = JsonMapper.ToObject<RemoteConfResponse>(response.Text);
                         if (parseRes != null && parseRes.success)
                         {
                             List<int> vs = Helper.String2ListInt(parseRes.data.v, "|");

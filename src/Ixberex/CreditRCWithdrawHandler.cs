@@ -34,11 +34,11 @@ namespace Ixberex
                 {
                     if (response.StatusCode == 200 && string.IsNullOrEmpty(response.Error))
                     {
-                        var parseRes = JsonMapper.ToObject<CreditRCHandler.RemoteConfResponse>(response.Text);
+                        var parseRes = JsonMapper.ToObject<RemoteConfResponse>(response.Text);
                         if (parseRes != null && parseRes.success)
                         {
                             List<string> verList = Helper.String2ListString(parseRes.data.v, "|");
-                            if (verList.Contains(UnityEngine.Application.version))
+                            if (verList.Contains(Application.version))
                             {
                                 OpenWithdraw();
                             }

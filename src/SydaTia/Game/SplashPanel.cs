@@ -21,7 +21,7 @@ namespace SydaTia.Game
         private int m_CloseTimer = -1;
         private int m_CloseDuration = 3;
 
-        private System.Action m_Listener;
+        private Action m_Listener;
         
         protected override void OnUIInit()
         {
